@@ -107,7 +107,7 @@ public class Cloud : MonoBehaviour
         {
             if (other.tag == "Player")
             {
-                if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_Singlemode)
+                if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                 {
                     if (other.GetComponent<PhotonView>().isMine)
                     {

@@ -38,7 +38,7 @@ public class CoveyerBelt : MonoBehaviour
         {
             PlayerControl plr = other.GetComponent<PlayerControl>();
 
-            if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_Singlemode)
+            if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
             {
                 if (plr.m_PhotonView.isMine)
                 {
@@ -55,7 +55,7 @@ public class CoveyerBelt : MonoBehaviour
         else if (other.tag == "Bot")
         {
             PlayerControl plr = other.GetComponent<PlayerControl>();
-            if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_Singlemode)
+            if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
             {
                 if (plr.m_PhotonView.isMine)
                 {

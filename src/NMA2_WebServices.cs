@@ -12,6 +12,7 @@ public class NMA2_WebServices : MonoBehaviour
 
     public const string authorization = "Basic <BASIC_AUTH_CREDENTIALS>";
     public const string contentType = "application/json";
+    string serverUrl = (Environment.GetEnvironmentVariable("NMA2_SERVER_URL") ?? "http://203.0.113.10:8090").TrimEnd('/');
 
     public delegate void OnRegisterUserComplete(string responce);
     public static event OnRegisterUserComplete onRegisterUserComplete; 
@@ -89,7 +90,7 @@ public class NMA2_WebServices : MonoBehaviour
 
     private IEnumerator _ResgisterUser(string _userName, string _userEmail, string _gameLevel, string _userFBName, string _userFBEmail, string _userFBUserId, string _userFBMno)
     {
-        string url = "http://203.0.113.10:8090/nma2/registerUser";
+        string url = serverUrl + "/nma2/registerUser";
         Hashtable data = new Hashtable();
         data.Add("userName",_userName);
         data.Add("udid", GetUniqueDeviceID());
@@ -149,7 +150,7 @@ public class NMA2_WebServices : MonoBehaviour
 
     private IEnumerator _UpdateUser(string _userName, string _userEmail, string _userMno,string _gameLevel, string _userFBName, string _userFBEmail, string _userFBUserId, string _userFBMno)
     {
-        string url = "http://203.0.113.10:8090/nma2/updateUser";
+        string url = serverUrl + "/nma2/updateUser";
         Hashtable data = new Hashtable();
         data.Add("userName",_userName);
         data.Add("udid", GetUniqueDeviceID());
@@ -209,7 +210,7 @@ public class NMA2_WebServices : MonoBehaviour
 
     private IEnumerator _GetScores(string _userId, string _gameLevel, int _fetchSize)
     {
-        string url = "http://203.0.113.10:8090/nma2/getScores";
+        string url = serverUrl + "/nma2/getScores";
         Hashtable data = new Hashtable();
         data.Add("userId",_userId);
         data.Add("gameLevel",_gameLevel);
@@ -266,7 +267,7 @@ public class NMA2_WebServices : MonoBehaviour
 
     private IEnumerator _PushScores(string _userId, string _gameLevel , int _raceCount , int _position1 , int _position2, int _position3, int _position4)
     {
-        string url = "http://203.0.113.10:8090/nma2/pushScore";
+        string url = serverUrl + "/nma2/pushScore";
         Hashtable data = new Hashtable();
         data.Add("userId",_userId);
         data.Add("gameLevel",_gameLevel);
@@ -321,7 +322,7 @@ public class NMA2_WebServices : MonoBehaviour
 
     private IEnumerator _UpdateRaces(string _userId, string _gameLevel, int _raceCount)
     {
-        string url = "http://203.0.113.10:8090/nma2/updateRaceCount";
+        string url = serverUrl + "/nma2/updateRaceCount";
         Hashtable data = new Hashtable();
         data.Add("userId", _userId);
         data.Add("gameLevel", _gameLevel);
@@ -376,7 +377,7 @@ public class NMA2_WebServices : MonoBehaviour
 
     private IEnumerator _InviteUser(string _payloadList, string _roomName)
     {
-        string url = "http://203.0.113.10:8090/nma2/inviteUsers";
+        string url = serverUrl + "/nma2/inviteUsers";
         Hashtable data = new Hashtable();
         Debug.LogError("Zorin" + _payloadList);
         data.Add("userId", PlayerData.SharedObject().GetUserName() + "|" + GetUniqueDeviceID());

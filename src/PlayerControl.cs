@@ -231,7 +231,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
             positionStage = GameObject.FindWithTag("PositionStage").GetComponent<PositionStage>();
         }
 
-        if(NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if(NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             if (m_PhotonView.isMine)
             {
@@ -422,7 +422,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                     }
@@ -442,7 +442,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         GameObject rocket = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                         rocket.GetComponent<Rocket>().owner = gameObject;
@@ -467,7 +467,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
             case PowerUps.Shield:
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                         m_PhotonView.RPC("ActivateShield", PhotonTargets.All);
 
                     AudioController.instance.ShieldEquip();
@@ -491,7 +491,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 GameObject SmokeInstance = null;
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         SmokeInstance = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                     }
@@ -522,7 +522,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         GameObject rocket = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                         rocket.GetComponent<Ice>().owner = gameObject;
@@ -600,7 +600,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                     }
@@ -620,7 +620,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         GameObject rocket = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                         rocket.GetComponent<Rocket>().owner = gameObject;
@@ -645,7 +645,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
             case PowerUps.Shield:
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                         m_PhotonView.RPC("ActivateShield", PhotonTargets.All);
 
                     AudioController.instance.ShieldEquip();
@@ -669,7 +669,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 GameObject SmokeInstance = null;
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         SmokeInstance = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                     }
@@ -700,7 +700,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (_playerType == PlayerType.NetworkPlayer || _playerType == PlayerType.NetworkBot)
                 {
-                    if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                    if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
                         GameObject rocket = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
                         rocket.GetComponent<Ice>().owner = gameObject;
@@ -941,7 +941,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         CanJump = true;
         CanDuck = true;
 
-        if((_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode!= GameMode.k_LocalMultiPlayer))
+        if((_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode!= NMA2GameState.GameMode.k_SinglePlayer))
         {
             if(m_PhotonView.isMine)
             Camera.main.GetComponent<CustomeSmoothFollow>().stopFollow = false;      
@@ -988,7 +988,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         CanJump = true;
         CanDuck = true;
 
-        if ((_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer))
+        if ((_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer))
         {
             if (m_PhotonView.isMine)
                 Camera.main.GetComponent<CustomeSmoothFollow>().stopFollow = false;
@@ -1063,7 +1063,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         }
 
 
-        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             if (m_PhotonView.isMine)
                 Camera.main.GetComponent<CustomeSmoothFollow>().stopFollow = true;
@@ -1106,7 +1106,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         }
 
 
-        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             if (m_PhotonView.isMine)
                 Camera.main.GetComponent<CustomeSmoothFollow>().stopFollow = true;
@@ -1130,7 +1130,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         Speed = IcedSpeed;
         Invoke("StartDefrost", DefaultIcedTime);
 
-        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             if(m_PhotonView.isMine)
             AudioController.instance.IceTrap();
@@ -1191,7 +1191,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         CancelInvoke("Revoke");
         GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
 
-        if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             if (_playerType == PlayerType.NetworkPlayer)
             {
@@ -1221,7 +1221,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         isRocketHit = false;
 
 
-        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             if (m_PhotonView.isMine) {
                 AudioController.instance.SmokeTrap();
@@ -1254,7 +1254,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
     // Update is called once per frame
     void Update()
     {
-        if(NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if(NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
 
             if(m_PhotonView.isMine)
@@ -1439,7 +1439,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         if(firsttimefall)
         {
             //Change camera to follow player
-            if(_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+            if(_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
             {
                 if (m_IsGrounded && m_PhotonView.isMine)
                 {
@@ -1448,7 +1448,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                     distanceFromGround = 0;
                 }
             }
-            else if(_playerType == PlayerType.Player &&NMA2GameState.GetInstance().currentGameMode == GameMode.k_LocalMultiPlayer)
+            else if(_playerType == PlayerType.Player &&NMA2GameState.GetInstance().currentGameMode == NMA2GameState.GameMode.k_SinglePlayer)
             {
                 GameObject.FindGameObjectWithTag("MainCamera").GetComponent<CustomeSmoothFollow>().Target = gameObject.transform;
                 lastGroundedY = transform.position.y;
@@ -1461,7 +1461,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         {
             if (IsCountingDown)
             {
-                if (_playerType == PlayerType.Player && NMA2GameState.GetInstance().currentGameMode == GameMode.k_LocalMultiPlayer)
+                if (_playerType == PlayerType.Player && NMA2GameState.GetInstance().currentGameMode == NMA2GameState.GameMode.k_SinglePlayer)
                 {
                     if (TimerToStartRace >= 0)
                     {
@@ -1588,7 +1588,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 {
                     DeactivateShield();
                 }
-                else if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                else if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                 {
                     if (_playerType == PlayerType.NetworkPlayer)
                     {
@@ -1607,7 +1607,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
             }
         }
 
-        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if (_playerType == PlayerType.NetworkPlayer && NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             if (!m_IsGrounded && m_PhotonView.isMine)
             {
@@ -1655,7 +1655,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 {
                     DeactivatePowerBoost();
                 }
-                else if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                else if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                 {
                     if (_playerType == PlayerType.NetworkPlayer)
                     {
@@ -1700,7 +1700,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
     {
         UpdateMovement();
 
-        if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+        if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
 
             if (_playerType == PlayerType.NetworkPlayer)
@@ -1770,7 +1770,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         if (Jumpcounter < 2 && CanJump)
         {
             Jumpcounter++;
-            if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+            if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
             {
 
                 if (_playerType == PlayerType.NetworkPlayer)
@@ -1976,7 +1976,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
         {
             if (CanDuck)
             {
-                if (NMA2GameState.GetInstance().currentGameMode != GameMode.k_LocalMultiPlayer)
+                if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                 {
                     if (_doDuck)
                     {

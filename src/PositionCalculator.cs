@@ -81,7 +81,7 @@ public class PositionCalculator : MonoBehaviour
         {
             if (!r.hasFinished)
             {
-                if (NMA2GameState.gameState.currentGameMode == NMA2GameState.GameMode.k_Singlemode)
+                if (NMA2GameState.gameState.currentGameMode == NMA2GameState.GameMode.k_SinglePlayer)
                 {
                     r.Invoke("EndRace", 0);
 

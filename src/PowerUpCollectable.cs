@@ -40,7 +40,7 @@ public class PowerUpCollectable : MonoBehaviour {
 		if (other.GetComponent<PlayerControl>() && other.GetComponent<PlayerControl>().currentPowerUp.PowerUpType != PlayerControl.PowerUps.None) return;
         if (other.tag == "Player")
         {
-			if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_Normal)
+			if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
             {
                 if (other.GetComponent<PhotonView>().isMine)
                 {

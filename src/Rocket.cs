@@ -32,7 +32,7 @@ public class Rocket : MonoBehaviour {
     // Use this for initialization
     void Awake () {
         Rocket_Animator = GetComponent<Animator>();
-        if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_Normal)
+        if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
         {
             Rocket_PhotonView = GetComponent<PhotonView>();
         }
@@ -87,7 +87,7 @@ public class Rocket : MonoBehaviour {
     }
 
 	public void DestroyeRocket(){
-		if (NMA2GameState.GetInstance().currentGameMode == NMA2GameState.GameMode.k_Normal)
+		if (NMA2GameState.GetInstance().currentGameMode == NMA2GameState.GameMode.k_SinglePlayer)
         {
 			Destroy(gameObject);
         }
@@ -114,7 +114,7 @@ public class Rocket : MonoBehaviour {
 
 	private void OnTriggerEnter2D(Collider2D other)
     {
-        if (NMA2GameState.GetInstance().currentGameMode == NMA2GameState.GameMode.k_Normal)
+        if (NMA2GameState.GetInstance().currentGameMode == NMA2GameState.GameMode.k_SinglePlayer)
         {
 			if ((other.tag == "Player" || other.tag == "Bot") )
             {

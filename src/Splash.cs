@@ -26,6 +26,7 @@ public class Splash : MonoBehaviour
             PlayerData.SharedObject().ResetToDefault();
 
         }
+        PlayerPrefs.SetInt("FirstPlay", PlayerPrefs.GetInt("FirstPlay") + 1);
         PlayerPrefs.Save();
 
         if (PlayerPrefs.GetInt("NMA_2_TutorialPlayed", 0) == 0)
