@@ -23,6 +23,7 @@ public static class Program
             if (line.Trim() == "quit") break;
             Host.Execute(line);
         }
+        PlayerPrefs.Save(); // as Unity's player does when the app quits
     }
 }
 
@@ -82,7 +83,7 @@ public static class Host
 
     static GameObject Named(string[] words)
     {
-        var go = words.Length > 1 ? Engine.Find(words[1]) : null;
+        var go = words.Length > 1 ? Engine.Objects.FirstOrDefault(o => o.name == words[1] && o.activeInHierarchy) ?? Engine.Find(words[1]) : null;
         if (go == null) Console.WriteLine("no object named " + (words.Length > 1 ? words[1] : "?"));
         return go;
     }
@@ -109,19 +110,18 @@ public static class Host
     static void Press(GameObject go, float seconds)
     {
         if (go == null) return;
-        var trigger = go.GetComponent<EventTrigger>();
-        Fire(trigger, EventTriggerType.PointerDown);
+        var triggers = go.GetComponents<EventTrigger>();
+        Fire(triggers, EventTriggerType.PointerDown);
         Engine.Run(seconds);
-        Fire(trigger, EventTriggerType.PointerUp);
+        Fire(triggers, EventTriggerType.PointerUp);
         var button = go.GetComponent<Button>();
         if (button != null && button.interactable) button.onClick.Invoke();
         Engine.Step();
     }
 
-    static void Fire(EventTrigger trigger, EventTriggerType type)
+    static void Fire(EventTrigger[] triggers, EventTriggerType type)
     {
-        if (trigger == null) return;
-        foreach (var entry in trigger.triggers.Where(e => e.eventID == type).ToList())
+        foreach (var entry in triggers.SelectMany(t => t.triggers).Where(e => e.eventID == type).ToList())
             entry.callback.Invoke(new BaseEventData());
     }
 

@@ -141,7 +141,7 @@ public class AchievementEntry : MonoBehaviour
         MenuManager.Instance.gemAnim.SetActive(true);
         yield return new WaitForSeconds(0.8f);
         PlayerData.SharedObject().SetNumberOfGems(PlayerData.SharedObject().GetNumberOfGems() + achievement.reward);
-        AchievementManager.achievementManager.GemText.text = (PlayerData.SharedObject().GetNumberOfGems() + achievement.reward).ToString();
+        AchievementManager.achievementManager.GemText.text = PlayerData.SharedObject().GetNumberOfGems().ToString();
         yield return new WaitForSeconds(1);
         AchievementManager.achievementManager.achievementPopUp.SetActive(false);
     }

@@ -34,8 +34,8 @@ public class IAP : MonoBehaviour, IStoreListener
 
     // IAP Code STARTS
     // https://docs.unity3d.com/Manual/UnityIAP.html
-    private static IStoreController m_StoreController;          // The Unity Purchasing system.
-    private static IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
+    private IStoreController m_StoreController;          // The Unity Purchasing system.
+    private IExtensionProvider m_StoreExtensionProvider; // The store-specific Purchasing subsystems.
         
     //Required Inventory for IAP
     public MonoBehaviour _Main;

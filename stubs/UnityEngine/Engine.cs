@@ -91,11 +91,8 @@ namespace UnityEngine
 
         public static void Reset()
         {
-            foreach (var g in objects)
-            {
-                g.destroyed = true;
-                foreach (var c in g.components) c.destroyed = true;
-            }
+            foreach (var g in objects.ToArray())
+                if (g.transform.m_Parent == null && !g.destroyed) DestroyNow(g);
             objects.Clear(); version++; invokes.Clear(); coroutines.Clear(); destroys.Clear();
             Input.Clear();
             Physics2D.Clear();

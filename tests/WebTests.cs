@@ -1,0 +1,82 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// Sign-up and the leaderboard against the web service stand-in (or with it down).
+public class WebTests : Harness
+{
+    static PlayerData Data { get { return PlayerData.SharedObject(); } }
+    static bool Active(string name) { return Named(name).activeInHierarchy; }
+    static string TextOf(string name) { return Named(name).GetComponent<Text>().text; }
+
+    string SignUp(string name)
+    {
+        return Run("press SignInButton", "type UserNameField " + name, "type EmailField " + name.ToLower() + "@example.com", "press SignUpButton", "wait 0.2");
+    }
+
+    [Fact]
+    public void SignUpRegistersAndShowsTheName()
+    {
+        using (new WebService())
+        {
+            Launch();
+            SignUp("Ali");
+            Assert.Equal("Ali", Data.GetUserName());
+            Assert.Equal("ali@example.com", Data.GetUserEmail());
+            Assert.NotEqual("", Data.GetUserId());
+            Assert.Equal("1", Data.GetCurrentGameLevel());
+            Assert.False(Active("LoginPanel"));
+            Assert.False(Active("LoadingPanel"));
+            Assert.Equal("Ali", TextOf("UserNameText"));
+            Assert.False(Named("SignInButton").GetComponent<Button>().interactable);
+        }
+    }
+
+    [Fact]
+    public void SignUpWarnsOnEmptyNameAndOnConnectionError()
+    {
+        Launch();
+        Run("press SignInButton", "press SignUpButton");
+        Assert.Equal("Note: Please Insert the valid username", TextOf("WarningText"));
+        SignUp("Ali");
+        Assert.Equal("Connection Error!", TextOf("WarningText"));
+        Assert.True(Active("LoginPanel"));
+        Assert.False(Active("LoadingPanel"));
+        Assert.Equal("Guest", Data.GetUserName());
+    }
+
+    [Fact]
+    public void LeaderboardSendsGuestToSignUpThenRanksThePlayer()
+    {
+        using (new WebService())
+        {
+            Launch();
+            SignUp("Bea");
+            Run("press SettingsButton", "press LogOutButton", "press SettingsBackButton", "press LeaderboardButton");
+            Assert.True(Active("LoginPanel"));
+            Assert.False(Active("LeaderboardPanel"));
+            SignUp("Ali");
+            Assert.True(Active("LeaderboardPanel"));
+            var rows = Named("LeaderboardScrollContent").GetComponentsInChildren<LeaderBoardEntry>();
+            Assert.Equal(new[] { "Ali", "Bea" }, rows.Select(r => r.nameText.text).OrderBy(n => n));
+            var own = Named("PlayerRow").GetComponent<LeaderBoardEntry>();
+            Assert.Equal(new[] { "Ali", "rowPlayerBack" }, new[] { own.nameText.text, own.backImage.sprite.name });
+            Run("press TimePlayedTab", "wait 0.2");
+            Assert.Equal("Time Played", TextOf("LeaderboardTitle"));
+            Assert.True(Active("TimePlayedTabHighlight"));
+            Assert.False(Active("HighScoresTabHighlight"));
+            Assert.False(Active("LeaderboardError"));
+        }
+    }
+
+    [Fact]
+    public void LeaderboardShowsErrorPanelWhenTheServiceIsDown()
+    {
+        Launch();
+        Data.SetUserName("Ali");
+        Run("press LeaderboardButton", "wait 0.2");
+        Assert.True(Active("LeaderboardError"));
+        Assert.False(Active("LeaderboardLoading"));
+    }
+}
