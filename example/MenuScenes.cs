@@ -10,7 +10,7 @@ public static class MenuScenes
     static readonly string[] CharacterNames = { "Javed", "Sheikh", "Mohsin", "Fahad" };
     static readonly string[] PowerUpNames = { "Rocket", "Shield", "Booster", "Bubble", "Smoke", "Ice" };
     static readonly string[] GemPacks = { "VerySmallPack", "SmallPack", "LargePack", "VeryLargePack", "ExtraLargePack", "HugePack", "VeryHugePack", "MegaPack" };
-    const string ProductPrefix = "com.dorradex.namaloomafraad.gem.";
+    const string ProductPrefix = "gem.";
 
     public static void Register()
     {

@@ -22,6 +22,14 @@ public abstract class Harness : IDisposable
         PlayerData.playerData = null;
         NMA2GameState.gameState = null;
         Environment.SetEnvironmentVariable("NMA2_SERVER_URL", "http://127.0.0.1:9");
+        LeaveRoom();
+    }
+
+    // the room and the event handlers are Photon's statics: each test starts outside any room
+    static void LeaveRoom()
+    {
+        PhotonNetwork.networkingPeer.Disconnect();
+        PhotonNetwork.OnEventCall = null;
     }
 
     // a first launch, or a later one (tutorial played) that lands on the main menu
@@ -48,8 +56,9 @@ public abstract class Harness : IDisposable
 
     protected static GameObject Named(string name) { return Engine.Find(name); }
 
-    public virtual void Dispose()
+    public void Dispose()
     {
+        LeaveRoom();
         Engine.Reset();
         Console.SetOut(console);
     }

@@ -11,21 +11,6 @@ public class OnlineTests : Harness
     static PlayerControl Mine { get { return TarainManager.instance.Mine.GetComponent<PlayerControl>(); } }
     static string Status { get { return TarainManager.instance.Status.text; } }
 
-    public OnlineTests() { LeaveRoom(); }
-
-    public override void Dispose()
-    {
-        LeaveRoom();
-        base.Dispose();
-    }
-
-    // the room and the event handlers are Photon's statics: each test starts outside any room
-    static void LeaveRoom()
-    {
-        PhotonNetwork.networkingPeer.Disconnect();
-        PhotonNetwork.OnEventCall = null;
-    }
-
     // a signed-in player's online race, run until the lights have gone green
     string OnlineRace(int powerUp = -1)
     {

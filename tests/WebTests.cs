@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -78,5 +79,28 @@ public class WebTests : Harness
         Run("press LeaderboardButton", "wait 0.2");
         Assert.True(Active("LeaderboardError"));
         Assert.False(Active("LeaderboardLoading"));
+    }
+
+    // the online room's master invites the friends picked for the race, then waits for them
+    [Fact]
+    public void InvitingFriendsWaitsForThemOrSaysTheInviteFailed()
+    {
+        using (new WebService())
+        {
+            Launch();
+            SignUp("Ali");
+            Data.IsPlayingwithFriend = true;
+            Data.SelectedFriendList.Add("10000000000002");
+            NMA2GameState.GetInstance().currentGameMode = NMA2GameState.GameMode.k_Multiplayer;
+            SceneManager.LoadScene("Gameplay");
+            var output = Run("wait 0.5");
+            Assert.Contains("_InviteUser RESPONCE", output);
+            Assert.True(Find<CustomOnJoinedInstantiate>().timer > 80); // 90 s for the friends, not 10 for anyone
+            Assert.Contains("\"userId\":\"Ali|", output);
+            Assert.Equal(true, PhotonNetwork.room.CustomProperties["Playingwithfriends"]);
+        }
+        SceneManager.LoadScene("Gameplay");
+        Run("wait 0.5");
+        Assert.Equal("Failed to connect to your responce", TarainManager.instance.Status.text);
     }
 }
