@@ -422,9 +422,9 @@ public static class GameplayScene
         var notEnough = Build.UI("NotEnoughGemsPanel", canvas);
         var disconnect = Build.UI("DisconnectPanel", canvas);
         Build.Text("DisconnectText", disconnect.transform, "Connection lost");
-        var rate = Build.Image("RatePopup", canvas);
-        var ratePopup = rate.gameObject.AddComponent<RatePopUpScript>();
-        ratePopup.ratePopup = Build.UI("RatePanel", rate.transform);
+        var ratePopup = gameover.AddComponent<RatePopUpScript>();
+        ratePopup.ratePopup = Build.UI("RatePanel", canvas);
+        ClipEvent.Add(gameover, null, "CheckAndShowPopup", 1); // the game-over panel's animation asks for a rating
         Build.Button<RatePopUpScript>("RateYesButton", ratePopup.ratePopup.transform, ratePopup, "RateYesPressed");
         Build.Button<RatePopUpScript>("RateNoButton", ratePopup.ratePopup.transform, ratePopup, "RateNoPressed");
         RewardPopup(canvas);

@@ -118,6 +118,7 @@ public static class MenuScenes
             var source = sound.AddComponent<AudioSource>();
             source.clip = Build.Clip(clip);
             source.loop = clip == "MenuMusic";
+            if (source.loop) source.Play(); // play on awake; SoundManager mutes it when music is off
         }
         mm.soundmanager = sound.AddComponent<SoundManager>();
         mm.facebook = Build.Obj("Fbmanager").AddComponent<Fbmanager>();
@@ -303,6 +304,7 @@ public static class MenuScenes
         lb.loadingScreen = Panel("LeaderboardLoading", panel);
         lb.errorPanel = Panel("LeaderboardError", panel);
         Build.Text("LeaderboardErrorText", lb.errorPanel.transform, "Could not load the leaderboard");
+        Build.Button("LeaderboardErrorOkButton", lb.errorPanel.transform, () => lb.errorPanel.SetActive(false));
         lb.fBGamePlayPanel = Panel("FBGamePlayPanel", panel);
         Build.Button("LeaderboardBackButton", panel, mm, "GoBack");
     }
@@ -317,7 +319,7 @@ public static class MenuScenes
         am.scrollview = Scroll("AchievementScroll", panel, out am.contentRect);
         am.ScrollContent = am.contentRect.gameObject;
         am.scrollItem = (GameObject)Resources.Load("AchievementEntry");
-        am.GemText = Build.Text("AchievementGemsText", panel);
+        am.GemText = mm.NumberOfDiamonds; // the menu's gem count, updated by a claim
         am.achievementPopUp = Panel("AchievementPopUp", panel);
         am.rewardText = Build.Text("AchievementRewardText", am.achievementPopUp.transform);
         Build.Button("AchievementsBackButton", panel, mm, "GoBack");
@@ -329,8 +331,9 @@ public static class MenuScenes
         mm.InAppPanel = panel.gameObject;
         var iap = panel.gameObject.AddComponent<IAP>();
         iap._Main = mm;
-        iap.DiamondsText = Build.Text("ShopGemsText", panel);
-        iap.DollarsText = Build.Text("ShopDollarsText", panel);
+        // the shop opens over the main menu: a purchase updates its counts
+        iap.DiamondsText = mm.NumberOfDiamonds;
+        iap.DollarsText = mm.NumberOfCoins;
         iap.inAppProducts = new IAP.StoreItem[GemPacks.Length];
         for (int i = 0; i < GemPacks.Length; i++)
         {

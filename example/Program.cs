@@ -110,6 +110,7 @@ public static class Host
     static void Press(GameObject go, float seconds)
     {
         if (go == null) return;
+        if (!go.activeInHierarchy) { Console.WriteLine(go.name + " is not active"); return; }
         var triggers = go.GetComponents<EventTrigger>();
         Fire(triggers, EventTriggerType.PointerDown);
         Engine.Run(seconds);

@@ -1308,7 +1308,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 //Only  these powerups are used in front and so raycast has to be falegged accrodingly
                 Debug.DrawRay(EyesBack.position, -EyesBack.right * 20);
 
-                if (currentPowerUp.PowerUpType == PowerUps.Rocket || currentPowerUp.PowerUpType == PowerUps.Shield)
+                if (currentPowerUp.PowerUpType == PowerUps.Rocket || currentPowerUp.PowerUpType == PowerUps.Shield || currentPowerUp.PowerUpType == PowerUps.Ice)
                 {
                     hitFront = Physics2D.Raycast(EyesFront.position, EyesFront.right, 20);
                 }
@@ -1343,7 +1343,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (enemyOnFront)
                 {
-                    if (currentPowerUp.PowerUpType == PowerUps.Rocket || currentPowerUp.PowerUpType == PowerUps.Shield)
+                    if (currentPowerUp.PowerUpType == PowerUps.Rocket || currentPowerUp.PowerUpType == PowerUps.Shield || currentPowerUp.PowerUpType == PowerUps.Ice)
                     {
                         UsePowerUp();
                     }
@@ -1390,7 +1390,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
                 if (enemyOnFront)
                 {
-                    if (currentPowerUp.PowerUpType == PowerUps.Rocket || currentPowerUp.PowerUpType == PowerUps.Shield)
+                    if (currentPowerUp.PowerUpType == PowerUps.Rocket || currentPowerUp.PowerUpType == PowerUps.Shield || currentPowerUp.PowerUpType == PowerUps.Ice)
                     {
                         UsePowerUp();
                     }

@@ -77,7 +77,7 @@ public class PositionCalculator : MonoBehaviour
         
         PlayerControl[] racers = FindObjectsOfType<PlayerControl>();
 
-        foreach (var r in racers)
+        foreach (var r in racers.OrderBy(r => r.GetComponentInChildren<Position>().distance))
         {
             if (!r.hasFinished)
             {

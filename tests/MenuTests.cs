@@ -45,6 +45,7 @@ public class MenuTests : Harness
         Assert.Equal("MainMenu", Engine.SceneName);
         Assert.Equal(new[] { "50", "50", "sign up" }, new[] { TextOf("CoinsText"), TextOf("GemsText"), TextOf("UserNameText") });
         Assert.Equal("switchOn", Picture("MusicButton"));
+        Assert.True(Find<SoundManager>().audioSourceForMusic.isPlaying);
         Assert.True(Active("JavedStanding"));
         Assert.False(Active("SheikhStanding"));
         Assert.Equal("JavedThumbnail", Picture("CharacterThumbnail"));
@@ -54,12 +55,14 @@ public class MenuTests : Harness
         Run("key Escape");
         Assert.False(Active("QuitPanel"));
         Assert.True(Active("MainMenuPanel"));
-        Run("press MultiplayerButton", "press CategoryBackButton", "press QuitNoButton");
+        Run("key Escape", "press QuitNoButton");
         Assert.True(Active("MainMenuPanel"));
+        Run("key Escape", "press QuitYesButton");
+        Assert.True(Engine.QuitRequested);
     }
 
     [Fact]
-    public void OnlineAsGuestOffersPlayAsGuestAndQuitEndsTheGame()
+    public void OnlineAsGuestOffersPlayAsGuestAndQuickRaceIsOffline()
     {
         Launch();
         Run("press MultiplayerButton", "press PlayOnlineButton");
@@ -67,8 +70,9 @@ public class MenuTests : Harness
         Run("press PlayAsGuestButton");
         Assert.True(Active("PowerUpsPanel"));
         Assert.Equal(NMA2GameState.GameMode.k_Multiplayer, NMA2GameState.GetInstance().currentGameMode);
-        Run("press PowerUpsBackButton", "press CategoryBackButton", "key Escape", "press QuitYesButton");
-        Assert.True(Engine.QuitRequested);
+        Run("press PowerUpsBackButton", "press QuickRaceButton", "wait 0.1");
+        Assert.Equal(NMA2GameState.GameMode.k_SinglePlayer, NMA2GameState.GetInstance().currentGameMode);
+        Assert.Equal("LoadingScreenScene", Engine.SceneName);
     }
 
     [Fact]
@@ -187,7 +191,9 @@ public class MenuTests : Harness
         Run("press AchievementClaimButton", "wait 1");
         Assert.Equal(60, Data.GetNumberOfGems());
         Assert.Equal(2, PlayerPrefs.GetInt("Wins1"));
-        Run("wait 1", "press AchievementsBackButton", "press AchievementsButton");
+        Run("wait 1", "press AchievementsBackButton");
+        Assert.Equal("60", TextOf("GemsText"));
+        Run("press AchievementsButton");
         Assert.False(Active("AchievementPopUp"));
         Assert.Equal("Collect 5 Rockets", Rows()[0].achivementName.text);
         Assert.Equal("Win 1 Races", Rows().Last().achivementName.text);

@@ -62,7 +62,7 @@ public class OnlineTests : Harness
     }
 
     [Fact]
-    public void PowerUpsAndPickupsReachTheRacersThroughRpcs()
+    public void PowerUpsPickupsAndHazardsReachTheRacersThroughRpcs()
     {
         OnlineRace((int)PlayerControl.PowerUps.Rocket);
         var bot = Racers.Where(r => r._playerType == PlayerType.NetworkBot).OrderBy(r => r.transform.position.x).First();
@@ -70,6 +70,11 @@ public class OnlineTests : Harness
         Run("key Q", "wait 0.3");
         Assert.True(bot.isRocketHit);
         Assert.Equal(1, bot.Speed);
+
+        Mine.transform.position = new Vector3(Object.FindObjectOfType<MudPit>().transform.position.x - 4, 1.2f, -5);
+        Run("wait 0.3");
+        Assert.True(Mine.isSlipHit);
+        Assert.Equal(6, Mine.Speed);
 
         Mine.transform.position = new Vector3(Racers.Max(r => r.transform.position.x) + 5, 1.2f, -5);
         var pickup = PhotonNetwork.Instantiate("PowerUpCollactableShieldMultiplayer", Mine.transform.position + new Vector3(3, 0.3f, 0), Quaternion.identity, 0);

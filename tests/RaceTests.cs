@@ -74,9 +74,11 @@ public class RaceTests : Harness
 
         for (int i = 0; i < 50 && X(Player) < 42; i++) output += Run("wait 0.1");
         Assert.Equal(PowerUps.Rocket, Player.currentPowerUp.PowerUpType);
-        output += Run("tap PlayerControl.UsePowerUpTutorial");
+        output += Run("press PowerUpButton");
         Assert.Equal(PowerUps.None, Player.currentPowerUp.PowerUpType);
         Assert.NotNull(Find<Rocket>());
+        // the button's own listener (UsePowerUpTutorial) fires it first: a tutorial use is not counted
+        Assert.Equal(0, Data.GetRocketUseCount());
 
         output += Run("press SkipButton", "wait 0.5");
         Assert.Equal("MainMenu", Engine.SceneName);
@@ -134,8 +136,9 @@ public class RaceTests : Harness
     }
 
     [Fact]
-    public void CrossingFirstWinsThePodiumAndSkipFinishesTheRest()
+    public void CrossingFirstWinsThePodiumSkipFinishesTheRestAndAnAdDoublesTheGems()
     {
+        PlayerPrefs.SetInt("missionsPlayed", 1);
         Race();
         float finish = X(Object.FindObjectsOfType<ObjectInfo>().First(o => o.type == ObjectInfo.ObjectType.FinishLine));
         Player.transform.position = new Vector3(finish - 2, 1.2f, -1);
@@ -153,10 +156,43 @@ public class RaceTests : Harness
         Assert.All(Racers, r => Assert.True(r.hasFinished));
         Assert.True(Named("GameOverPanel").activeInHierarchy);
         var places = Named("RankList").GetComponentsInChildren<PositionPanel>().Select(r => r.position.text);
-        Assert.Equal(new[] { "1", "2", "3", "4" }, places.OrderBy(p => p));
+        Assert.Equal(new[] { "1", "2", "3", "4" }, places);
         Assert.Equal("Gameover", Find<AudioController>().BGAudioPlayer.clip.name);
         output += Run("wait 5");
         Assert.Contains("Ad shown", output);
+        Assert.True(Named("RatePanel").activeInHierarchy); // the second race asks for a rating
+
+        var mine = Named("RankList").GetComponentsInChildren<PositionPanel>().Single(r => r.adButton.activeSelf);
+        Run("press WatchAdButton", "press ClaimButton");
+        Assert.Equal(80, Data.GetNumberOfGems());
+        Assert.Equal("30", mine.gems.text);
+    }
+
+    [Fact]
+    public void HazardsSlowBoostOrShockTheRacerThatMeetsThem()
+    {
+        Launch();
+        Data.SetNumberOfRacesForEasyMapSelection(20); // past the easy levels: these have clouds
+        SceneManager.LoadScene("Gameplay");
+        Run("wait 6");
+        foreach (var b in Bots) b.transform.position = new Vector3(-20, 1.2f, b.transform.position.z);
+        Player.transform.position = new Vector3(X(Find<MudPit>()) - 4, 1.2f, -1);
+        Run("wait 0.3");
+        Assert.Equal(6, Player.Speed);
+        Run("wait 1");
+        Player.transform.position = new Vector3(X(Find<CoveyerBelt>()) - 6, 1.2f, -1);
+        Run("wait 0.3");
+        Assert.Equal(16, Player.Speed);
+        Assert.True(Player.BoostEffect.GetComponent<SpriteRenderer>().enabled);
+
+        // a cloud that has just come on shocks the racer running under it
+        var cloud = Find<Cloud>();
+        for (int i = 0; i < 30 && cloud.Isactive; i++) Run("wait 0.1");
+        for (int i = 0; i < 30 && !cloud.Isactive; i++) Run("wait 0.1");
+        Player.transform.position = new Vector3(X(cloud) - 2.5f, 1.2f, -1);
+        Run("wait 0.2");
+        Assert.True(Player.IsElectrecuted);
+        Assert.Equal(0.5f, Player.Speed);
     }
 
     [Fact]
@@ -190,13 +226,13 @@ public class RaceTests : Harness
         Assert.False(ahead[1].isIceeHit || ahead[1].IceEffect.activeSelf);
         Assert.Equal(new[] { 2, 1 }, new[] { Data.GetRocketUseCount(), Data.GetIceCubeUseCount() });
 
-        // a bot fires its rocket when its eyes see a racer ahead (back on the flat start, where nothing is between)
+        // a bot fires its ice when its eyes see a racer ahead (back on the flat start, where nothing is between)
         ahead[2].transform.position = new Vector3(2, 1.2f, 0);
         Player.transform.position = ahead[2].transform.position + new Vector3(2.5f, 0, -1);
-        ahead[2].PowerUpCollected(PowerUps.Rocket, Resources.Load("Rocket") as GameObject, null);
+        ahead[2].PowerUpCollected(PowerUps.Ice, Resources.Load("Ice") as GameObject, null);
         Run("wait 0.5");
         Assert.Equal(PowerUps.None, ahead[2].currentPowerUp.PowerUpType);
-        Assert.True(Player.isRocketHit);
+        Assert.True(Player.isIceeHit);
     }
 
     [Fact]

@@ -11,6 +11,12 @@ public class WebTests : Harness
     static bool Active(string name) { return Named(name).activeInHierarchy; }
     static string TextOf(string name) { return Named(name).GetComponent<Text>().text; }
 
+    static string[] Rows()
+    {
+        return Named("LeaderboardScrollContent").GetComponentsInChildren<LeaderBoardEntry>()
+            .Select(r => r.rankText.text + " " + r.nameText.text + " " + r.scoreText.text).ToArray();
+    }
+
     string SignUp(string name)
     {
         return Run("press SignInButton", "type UserNameField " + name, "type EmailField " + name.ToLower() + "@example.com", "press SignUpButton", "wait 0.2");
@@ -34,6 +40,21 @@ public class WebTests : Harness
         }
     }
 
+    // MenuManager.Start tells the service about a signed-in player once, not on every launch
+    [Fact]
+    public void ASignedInPlayerIsUpdatedOnTheServiceOnce()
+    {
+        using (new WebService())
+        {
+            Launch();
+            SignUp("Ali");
+            Host.Start(1);
+            Assert.Contains("_UpdateUser RESPONCE", Run("wait 1"));
+            Host.Start(1);
+            Assert.DoesNotContain("_UpdateUser", Run("wait 1"));
+        }
+    }
+
     [Fact]
     public void SignUpWarnsOnEmptyNameAndOnConnectionError()
     {
@@ -53,21 +74,23 @@ public class WebTests : Harness
         using (new WebService())
         {
             Launch();
-            SignUp("Bea");
-            Run("press SettingsButton", "press LogOutButton", "press SettingsBackButton", "press LeaderboardButton");
+            SignUp("Beatrice_Alexandra");
+            NMA2_WebServices.Api.PushScores(Data.GetUserId(), "1", 1, 1, 0, 0, 0); // what a race's finish sends
+            Run("wait 0.2", "press SettingsButton", "press LogOutButton", "press SettingsBackButton", "press LeaderboardButton");
             Assert.True(Active("LoginPanel"));
             Assert.False(Active("LeaderboardPanel"));
             SignUp("Ali");
             Assert.True(Active("LeaderboardPanel"));
-            var rows = Named("LeaderboardScrollContent").GetComponentsInChildren<LeaderBoardEntry>();
-            Assert.Equal(new[] { "Ali", "Bea" }, rows.Select(r => r.nameText.text).OrderBy(n => n));
-            var own = Named("PlayerRow").GetComponent<LeaderBoardEntry>();
-            Assert.Equal(new[] { "Ali", "rowPlayerBack" }, new[] { own.nameText.text, own.backImage.sprite.name });
-            Run("press TimePlayedTab", "wait 0.2");
+            Assert.Equal(new[] { "1 Beatrice_Alexa... 10", "2 Ali 0" }, Rows());
+            NMA2_WebServices.Api.PushScores(Data.GetUserId(), "1", 4, 0, 1, 1, 2);
+            Run("wait 0.2", "press TimePlayedTab", "wait 0.2");
             Assert.Equal("Time Played", TextOf("LeaderboardTitle"));
             Assert.True(Active("TimePlayedTabHighlight"));
             Assert.False(Active("HighScoresTabHighlight"));
             Assert.False(Active("LeaderboardError"));
+            Assert.Equal(new[] { "1 Ali 11", "2 Beatrice_Alexa... 10" }, Rows());
+            var own = Named("PlayerRow").GetComponent<LeaderBoardEntry>();
+            Assert.Equal(new[] { "1", "Ali", "rowPlayerBack" }, new[] { own.rankText.text, own.nameText.text, own.backImage.sprite.name });
         }
     }
 
@@ -79,6 +102,8 @@ public class WebTests : Harness
         Run("press LeaderboardButton", "wait 0.2");
         Assert.True(Active("LeaderboardError"));
         Assert.False(Active("LeaderboardLoading"));
+        Run("press LeaderboardErrorOkButton");
+        Assert.False(Active("LeaderboardError"));
     }
 
     // the online room's master invites the friends picked for the race, then waits for them
