@@ -16,6 +16,8 @@ public static class Program
         int seed = 1;
         int at = Array.IndexOf(args, "--seed");
         if (at >= 0 && at + 1 < args.Length) seed = int.Parse(args[at + 1]);
+        // the game's web service is the stand-in on this machine unless the setting names another
+        if (Environment.GetEnvironmentVariable("NMA2_SERVER_URL") == null) Environment.SetEnvironmentVariable("NMA2_SERVER_URL", "http://127.0.0.1:8090");
         Host.Start(seed);
         string line;
         while (!Engine.QuitRequested && (line = Console.ReadLine()) != null)
