@@ -4,6 +4,4 @@
 [System.Serializable]
 public class FBFriendsData
 {
-    public string id;
-    public string name;
 }

@@ -11,7 +11,6 @@ public class PlistManager
     public static bool ParsePListFile(string xmlFile, ref Hashtable plist)
     {
         XmlDocument xml = new XmlDocument();
-        xml.XmlResolver = null;
         try
         {
             xml.LoadXml(xmlFile);

@@ -56,6 +56,14 @@ public abstract class Harness : IDisposable
 
     protected static GameObject Named(string name) { return Engine.Find(name); }
 
+    protected static PlayerControl[] Racers { get { return UnityEngine.Object.FindObjectsOfType<PlayerControl>(); } }
+
+    protected static PlayerData Data { get { return PlayerData.SharedObject(); } }
+
+    protected static bool Active(string name) { return Named(name).activeInHierarchy; }
+
+    protected static string TextOf(string name) { return Named(name).GetComponent<UnityEngine.UI.Text>().text; }
+
     public void Dispose()
     {
         LeaveRoom();

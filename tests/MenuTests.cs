@@ -9,9 +9,6 @@ using Xunit;
 // The menu's jobs, each driven through the example's commands from a launch.
 public class MenuTests : Harness
 {
-    static PlayerData Data { get { return PlayerData.SharedObject(); } }
-    static bool Active(string name) { return Named(name).activeInHierarchy; }
-    static string TextOf(string name) { return Named(name).GetComponent<Text>().text; }
     static string Picture(string name) { return Named(name).GetComponent<Image>().sprite.name; }
     static AchievementEntry[] Rows() { return UnityEngine.Object.FindObjectsOfType<AchievementEntry>(); }
 

@@ -7,7 +7,6 @@ using PlayerType = PlayerControl.PlayerType;
 // The online race (job 13) through the Photon stand-in, then its RPC and event paths.
 public class OnlineTests : Harness
 {
-    static PlayerControl[] Racers { get { return Object.FindObjectsOfType<PlayerControl>(); } }
     static PlayerControl Mine { get { return TarainManager.instance.Mine.GetComponent<PlayerControl>(); } }
     static string Status { get { return TarainManager.instance.Status.text; } }
 

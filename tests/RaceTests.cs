@@ -8,8 +8,6 @@ using PowerUps = PlayerControl.PowerUps;
 // The tutorial (job 2) and the single-player race (job 8) through the example's commands, then the rules the race rests on.
 public class RaceTests : Harness
 {
-    static PlayerData Data { get { return PlayerData.SharedObject(); } }
-    static PlayerControl[] Racers { get { return Object.FindObjectsOfType<PlayerControl>(); } }
     static PlayerControl Player { get { return Racers.First(r => r.tag == "Player"); } }
     static PlayerControl[] Bots { get { return Racers.Where(r => r.tag == "Bot").ToArray(); } }
     static float X(Component c) { return c.transform.position.x; }

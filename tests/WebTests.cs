@@ -7,9 +7,6 @@ using Xunit;
 // Sign-up and the leaderboard against the web service stand-in (or with it down).
 public class WebTests : Harness
 {
-    static PlayerData Data { get { return PlayerData.SharedObject(); } }
-    static bool Active(string name) { return Named(name).activeInHierarchy; }
-    static string TextOf(string name) { return Named(name).GetComponent<Text>().text; }
 
     static string[] Rows()
     {
