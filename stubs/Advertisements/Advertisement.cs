@@ -28,9 +28,8 @@ namespace UnityEngine.Advertisements
 
         public static void Show(string placementId, ShowOptions showOptions)
         {
-            Console.WriteLine("Ad shown: " + (placementId ?? "video"));
-            if (showOptions != null && showOptions.resultCallback != null)
-                showOptions.resultCallback(ShowResult.Finished);
+            Console.WriteLine("Ad shown: " + placementId);
+            showOptions.resultCallback(ShowResult.Finished);
         }
     }
 }

@@ -41,8 +41,7 @@ namespace DG.Tweening
         {
             t.loops = tweenParams.loops;
             t.loopType = tweenParams.loopType;
-            if (tweenParams.ease.HasValue)
-                t.ease = tweenParams.ease.Value;
+            t.ease = tweenParams.ease;
             return t;
         }
     }
@@ -58,8 +57,7 @@ namespace DG.Tweening
         {
             return new Tweener(target, duration, Ease.OutQuad, tw => {
                 Vector3 from = get();
-                Vector3 to = tw.relative ? from + endValue : endValue;
-                return p => set(Lerp(from, to, p));
+                return p => set(Lerp(from, endValue, p));
             });
         }
 
@@ -86,8 +84,8 @@ namespace DG.Tweening
         {
             return new Tweener(target, duration, Ease.OutQuad, tw => {
                 Vector3 from = target.localEulerAngles;
-                // Each angle takes the short way round unless the rotation is relative.
-                Vector3 to = tw.relative ? from + endValue : from + new Vector3(Shortest(endValue.x - from.x), Shortest(endValue.y - from.y), Shortest(endValue.z - from.z));
+                // Each angle takes the short way round.
+                Vector3 to = from + new Vector3(Shortest(endValue.x - from.x), Shortest(endValue.y - from.y), Shortest(endValue.z - from.z));
                 return p => target.localEulerAngles = Lerp(from, to, p);
             });
         }
@@ -118,17 +116,17 @@ namespace DG.Tweening
 
         public static Tweener DOShakeRotation(this Transform target, float duration, float strength, int vibrato = 10, float randomness = 90, bool fadeOut = true)
         {
-            return Shake(target, duration, strength, vibrato, randomness, fadeOut, () => target.localEulerAngles, v => target.localEulerAngles = v, true);
+            return Shake(target, duration, strength, vibrato, randomness, () => target.localEulerAngles, v => target.localEulerAngles = v, true);
         }
 
         public static Tweener DOShakeScale(this Transform target, float duration, float strength = 1, int vibrato = 10, float randomness = 90, bool fadeOut = true)
         {
-            return Shake(target, duration, strength, vibrato, randomness, fadeOut, () => target.localScale, v => target.localScale = v, false);
+            return Shake(target, duration, strength, vibrato, randomness, () => target.localScale, v => target.localScale = v, false);
         }
 
         // Swings between random points, each roughly opposite the last (within randomness degrees),
-        // shrinking to nothing when fadeOut is set, and ends where it started.
-        static Tweener Shake(Transform target, float duration, float strength, int vibrato, float randomness, bool fadeOut, Func<Vector3> get, Action<Vector3> set, bool zOnly)
+        // shrinking to nothing, and ends where it started.
+        static Tweener Shake(Transform target, float duration, float strength, int vibrato, float randomness, Func<Vector3> get, Action<Vector3> set, bool zOnly)
         {
             return new Tweener(target, duration, Ease.Linear, tw => {
                 Vector3 start = get();
@@ -138,7 +136,7 @@ namespace DG.Tweening
                 for (int i = 1; i < n; i++)
                 {
                     angle += 180 + UnityEngine.Random.Range(-randomness, randomness);
-                    float size = strength * (fadeOut ? 1 - (float)i / n : 1);
+                    float size = strength * (1 - (float)i / n);
                     float rad = angle * (float)Math.PI / 180;
                     points[i] = zOnly ? new Vector3(0, 0, size * (float)Math.Cos(rad)) : new Vector3(size * (float)Math.Cos(rad), size * (float)Math.Sin(rad), 0);
                 }

@@ -36,12 +36,12 @@ namespace DG.Tweening
             }
             else
             {
-                cycle = duration > 0 ? (int)(t / duration) : 0;
+                cycle = (int)(t / duration);
                 local = t - cycle * duration;
             }
             if (loopType == LoopType.Yoyo && cycle % 2 == 1)
                 local = duration - local;
-            Render(Evaluate(duration > 0 ? local / duration : 1));
+            Render(Evaluate(local / duration));
         }
 
         float Evaluate(float p)
@@ -85,8 +85,6 @@ namespace DG.Tweening
 
         internal override void Render(float eased)
         {
-            if (target == null)
-                return;
             if (apply == null)
                 apply = setup(this);   // start values are taken when the tween first plays
             apply(eased);
@@ -106,7 +104,6 @@ namespace DG.Tweening
         internal void Place(float at, Tween t)
         {
             t.inSequence = true;
-            if (t.loops < 0) t.loops = 1;
             children.Add(new KeyValuePair<float, Tween>(at, t));
             duration = Math.Max(duration, at + t.FullDuration);
         }
@@ -129,7 +126,7 @@ namespace DG.Tweening
     {
         internal int loops = 1;
         internal LoopType loopType;
-        internal Ease? ease;
+        internal Ease ease;
 
         public TweenParams SetLoops(int loops, LoopType? loopType = null)
         {

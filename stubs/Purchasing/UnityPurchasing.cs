@@ -1,12 +1,11 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing): a store that lists the configured products and answers every purchase unpaid.
 using System;
 using System.Collections.Generic;
-using System.Text.Json;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable }
-    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum ProductType { Consumable }
+    public enum InitializationFailureReason { }
     public enum PurchaseFailureReason { PaymentDeclined, UserCancelled }
     public enum PurchaseProcessingResult { Complete }
 
@@ -29,7 +28,7 @@ namespace UnityEngine.Purchasing
     {
         public ProductDefinition definition { get; private set; }
         public bool availableToPurchase { get; internal set; }
-        public string receipt { get; internal set; }
+        public string receipt { get; }
         internal Product(ProductDefinition definition) { this.definition = definition; }
     }
 
@@ -57,8 +56,7 @@ namespace UnityEngine.Purchasing
 
     public class PurchaseEventArgs
     {
-        public Product purchasedProduct { get; private set; }
-        internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
+        public Product purchasedProduct { get; }
     }
 
     public interface IStoreListener
@@ -89,16 +87,8 @@ namespace UnityEngine.Purchasing
 
     public static class UnityPurchasing
     {
-        // Only code in tests/ may set this: it stands for a buyer who pays (true) for the product.
-        public static Func<Product, bool> TestPayment { get; set; }
-
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            if (builder.products.Count == 0)
-            {
-                listener.OnInitializeFailed(InitializationFailureReason.NoProductsAvailable);
-                return;
-            }
             Store store = new Store(listener);
             foreach (ProductDefinition d in builder.products)
                 store.products.all.Add(new Product(d) { availableToPurchase = true });
@@ -114,24 +104,12 @@ namespace UnityEngine.Purchasing
 
             public void InitiatePurchase(Product product)
             {
-                if (TestPayment == null || !TestPayment(product))
-                {
-                    listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-                    return;
-                }
-                string transaction = Guid.NewGuid().ToString("N");
-                string payload = JsonSerializer.Serialize(new Dictionary<string, object> {
-                    { "packageName", Application.identifier }, { "productId", product.definition.storeSpecificId },
-                    { "orderId", transaction }, { "purchaseTime", DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() } });
-                product.receipt = JsonSerializer.Serialize(new Dictionary<string, object> {
-                    { "Store", Application.platform == RuntimePlatform.Android ? "GooglePlay" : "AppleAppStore" },
-                    { "TransactionID", transaction }, { "Payload", payload } });
-                listener.ProcessPurchase(new PurchaseEventArgs(product));
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
             }
 
             public T GetExtension<T>() where T : IStoreExtension
             {
-                return this is T ? (T)(object)this : default(T);
+                return (T)(object)this;
             }
 
             public void RestoreTransactions(Action<bool> callback)

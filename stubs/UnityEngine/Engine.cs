@@ -43,9 +43,9 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Objects => objects.Where(g => !g.destroyed).ToList();
         public static GameObject Find(string name) => objects.FirstOrDefault(g => !g.destroyed && g.name == name);
 
-        public static void Broadcast(string message, params object[] args)
+        public static void Broadcast(string message)
         {
-            foreach (var b in Live()) if (b.awoken && Active(b)) Send(b, message, args);
+            foreach (var b in Live()) if (b.awoken && Active(b)) Send(b, message);
         }
 
         public static void Run(float seconds)
@@ -73,7 +73,7 @@ namespace UnityEngine
                 }
             invokes.RemoveAll(c => c.dead);
             foreach (var c in coroutines.ToArray())
-                if (!c.done && frame > c.frame && (c.wait is WaitForSeconds ? time >= c.until - 1e-6 : !(c.wait is Coroutine w) || w.done))
+                if (!c.done && frame > c.frame && (!(c.wait is WaitForSeconds) || time >= c.until - 1e-6))
                     Advance(c);
             coroutines.RemoveAll(c => c.done);
             Pass("LateUpdate");
@@ -120,11 +120,7 @@ namespace UnityEngine
                 if (g.transform.m_Parent == null && !g.keep) DestroyNow(g);
             if (objects.RemoveAll(g => g.destroyed) > 0) version++;
             SceneName = name;
-            if (!scenes.TryGetValue(name, out var build))
-            {
-                Debug.LogError($"Scene '{name}' couldn't be loaded because it has not been added to the build settings");
-                return;
-            }
+            var build = scenes[name];
             defer++;
             try { build(); }
             catch (Exception e) { Report(e, build.Method.DeclaringType?.Name, build.Method.Name); }
@@ -228,18 +224,6 @@ namespace UnityEngine
                     foreach (var c in x.components) Drop(c);
                 }
             }
-            else if (o is Component c)
-            {
-                if (c is Transform) return;
-                if (c is MonoBehaviour b)
-                {
-                    Disable(b);
-                    if (b.awoken) Send(b, "OnDestroy");
-                }
-                c.gameObject.components.Remove(c);
-                Drop(c);
-            }
-            else o.destroyed = true;
         }
 
         static void Drop(Component c)
@@ -254,32 +238,22 @@ namespace UnityEngine
 
         internal static void Advance(Coroutine c)
         {
-            while (true)
+            var top = c.routine;
+            bool more;
+            try { more = top.MoveNext(); }
+            catch (Exception e)
             {
-                var top = c.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e)
-                {
-                    var t = top.GetType();
-                    var n = t.Name;
-                    Report(e, t.DeclaringType?.Name ?? n, n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n);
-                    c.done = true;
-                    return;
-                }
-                if (!more)
-                {
-                    c.stack.Pop();
-                    if (c.stack.Count == 0) { c.done = true; return; }
-                    continue;
-                }
-                var y = top.Current;
-                if (y is IEnumerator e2) { c.stack.Push(e2); continue; }
-                c.wait = y;
-                c.frame = frame;
-                c.until = y is WaitForSeconds w ? time + w.seconds : 0;
+                var t = top.GetType();
+                var n = t.Name;
+                Report(e, t.DeclaringType?.Name ?? n, n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n);
+                c.done = true;
                 return;
             }
+            if (!more) { c.done = true; return; }
+            var y = top.Current;
+            c.wait = y;
+            c.frame = frame;
+            c.until = y is WaitForSeconds w ? time + w.seconds : 0;
         }
 
         static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();

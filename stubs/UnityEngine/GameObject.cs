@@ -26,8 +26,6 @@ namespace UnityEngine
             this.components.Add(transform);
             Engine.objects.Add(this);
             Engine.version++;
-            foreach (var t in components)
-                if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
         internal IEnumerable<GameObject> Subtree()
@@ -65,7 +63,7 @@ namespace UnityEngine
 
         internal Component AddComponent(Type type)
         {
-            if (type == typeof(RectTransform) || type == typeof(Transform))
+            if (type == typeof(RectTransform))
             {
                 if (type.IsInstanceOfType(transform)) return transform;
                 var r = new RectTransform { m_GO = this, m_Parent = transform.m_Parent, m_Pos = transform.m_Pos, m_Euler = transform.m_Euler, m_Scale = transform.m_Scale };
@@ -108,7 +106,7 @@ namespace UnityEngine
         internal GameObject m_GO;
         public GameObject gameObject => m_GO;
         public Transform transform => m_GO.transform;
-        public string tag { get => m_GO.tag; set => m_GO.tag = value; }
+        public string tag => m_GO.tag;
         public override string name { get => m_GO.name; set => m_GO.name = value; }
         public T GetComponent<T>() => m_GO.GetComponent<T>();
         public T[] GetComponents<T>() => m_GO.GetComponents<T>();
@@ -148,8 +146,7 @@ namespace UnityEngine
                 Debug.Log($"Coroutine couldn't be started: the game object '{name}' is inactive");
                 return null;
             }
-            var c = new Coroutine { owner = this };
-            c.stack.Push(routine);
+            var c = new Coroutine { owner = this, routine = routine };
             Engine.coroutines.Add(c);
             Engine.Advance(c);
             return c;
@@ -175,7 +172,7 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal IEnumerator routine;
         internal object wait;
         internal int frame;
         internal double until;

@@ -15,7 +15,7 @@ namespace UnityEngine
         public static float deltaTime => 1f / 60 * timeScale;
     }
 
-    public enum KeyCode { None, Return, Escape, Space, A, D, Q, S, W, UpArrow, DownArrow, RightArrow, LeftArrow, LeftShift, RightShift }
+    public enum KeyCode { Escape, Q, S, UpArrow, DownArrow, LeftShift }
 
     public static class Input
     {
@@ -126,8 +126,8 @@ namespace UnityEngine
         {
             try
             {
-                var req = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData ?? new byte[0]) };
-                foreach (var h in headers ?? new Dictionary<string, string>())
+                var req = new HttpRequestMessage(HttpMethod.Post, url) { Content = new ByteArrayContent(postData) };
+                foreach (var h in headers)
                     if (!req.Headers.TryAddWithoutValidation(h.Key, h.Value))
                     {
                         req.Content.Headers.Remove(h.Key);
@@ -153,7 +153,7 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.Android;
-        public static string identifier { get; set; } = "com.studio.racer"; // host: setter for the tests
+        public static string identifier { get; } = "com.studio.racer";
         public static void OpenURL(string url) => Console.WriteLine("Opening URL: " + url);
         public static void Quit() => Engine.QuitRequested = true;
     }
@@ -205,7 +205,7 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Color color { get; set; } = Color.white; // host: what DOColor tweens
+        internal Color color { get; set; } = Color.white; // what DOColor tweens
         internal Renderer owner;
     }
 
@@ -230,7 +230,7 @@ namespace UnityEngine
         [field: SerializeField] public Sprite sprite { get; set; }
         [field: SerializeField] public Color color { get; set; } = Color.white;
         [field: SerializeField] public bool flipX { get; set; }
-        [field: SerializeField] public Vector2 size { get; set; } = new Vector2(1, 1);
+        [field: SerializeField] public Vector2 size { get; } = new Vector2(1, 1);
     }
 
     public class ParticleEmitter : Component
@@ -255,17 +255,14 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        readonly Dictionary<string, object> values = new Dictionary<string, object>();
         readonly HashSet<string> triggers = new HashSet<string>();
         public bool applyRootMotion { get; set; }
         public float speed { get; set; } = 1;
-        public void SetBool(string name, bool value) => values[name] = value;
-        public void SetInteger(string name, int value) => values[name] = value;
+        public void SetBool(string name, bool value) { }
+        public void SetInteger(string name, int value) { }
         public void SetTrigger(string name) => triggers.Add(name);
         public void ResetTrigger(string name) => triggers.Remove(name);
-        public bool GetBool(string name) => values.TryGetValue(name, out var v) && v is bool b && b; // host: read by the tests
-        public int GetInteger(string name) => values.TryGetValue(name, out var v) && v is int i ? i : 0; // host: read by the tests
-        public bool IsTriggerSet(string name) => triggers.Contains(name); // host: read by the tests
+        public bool IsTriggerSet(string name) => triggers.Contains(name); // host: read by the example's clip events
     }
 }
 
@@ -285,7 +282,7 @@ namespace UnityEngine.Analytics
     {
         public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
         {
-            Console.WriteLine($"Analytics event {customEventName}: {{{string.Join(", ", (eventData ?? new Dictionary<string, object>()).Select(p => p.Key + ": " + p.Value))}}}");
+            Console.WriteLine($"Analytics event {customEventName}: {{{string.Join(", ", eventData.Select(p => p.Key + ": " + p.Value))}}}");
             return AnalyticsResult.Ok;
         }
     }

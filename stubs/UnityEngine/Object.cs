@@ -25,7 +25,6 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => o != null;
         public override bool Equals(object o) => o is Object x ? ReferenceEquals(this, x) : o == null && destroyed;
         public override int GetHashCode() => id;
-        public override string ToString() => $"{name} ({GetType().FullName})";
 
         public static Object Instantiate(Object original) => Clone(original, null, false, default, default);
         public static T Instantiate<T>(T original) where T : Object => (T)Clone(original, null, false, default, default);
@@ -47,13 +46,7 @@ namespace UnityEngine
         static Object Clone(Object original, Transform parent, bool place, Vector3 position, Quaternion rotation)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
-            var root = original as GameObject ?? (original as Component)?.gameObject;
-            if (root == null)
-            {
-                var o = (Object)original.MemberwiseClone();
-                o.id = ++ids;
-                return o;
-            }
+            var root = (GameObject)original;
             var map = new Dictionary<Object, Object>();
             var made = new List<GameObject>();
             var copy = Copy(root, map, made);

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode2D { Force, Impulse }
+    public enum ForceMode2D { Impulse }
 
     public class Rigidbody2D : Component
     {
@@ -13,10 +13,8 @@ namespace UnityEngine
         [field: SerializeField] public Vector2 velocity { get; set; }
         [SerializeField] internal float angularVelocity;
 
-        public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force) =>
-            velocity += mode == ForceMode2D.Impulse ? force : force * Time.deltaTime;
-        public void AddTorque(float torque, ForceMode2D mode = ForceMode2D.Force) =>
-            angularVelocity += (mode == ForceMode2D.Impulse ? torque : torque * Time.deltaTime) * 57.29578f;
+        public void AddForce(Vector2 force, ForceMode2D mode) => velocity += force;
+        public void AddTorque(float torque, ForceMode2D mode) => angularVelocity += torque * 57.29578f;
     }
 
     public class Collider2D : Behaviour

@@ -45,7 +45,7 @@ namespace UnityEngine.EventSystems
         public BaseEventData() { } // host: the example's presses
     }
 
-    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp }
+    public enum EventTriggerType { PointerDown, PointerUp }
 
     public class EventTrigger : MonoBehaviour
     {

@@ -1,4 +1,4 @@
-// Stand-in for the easy.JSON coder: Hashtable, ArrayList, string, int (whole numbers), double, bool and null to and from JSON text; the parsing is System.Text.Json's.
+// Stand-in for the easy.JSON coder: JSON text to Hashtable, ArrayList, string, int (whole numbers), double, bool and null, and Hashtable, ArrayList, string, int and null to JSON text; the parsing is System.Text.Json's.
 using System.Collections;
 using System.Globalization;
 using System.Text;
@@ -57,10 +57,8 @@ namespace easy
         {
             if (value == null)
                 sb.Append("null");
-            else if (value is string || value is char)
+            else if (value is string)
                 sb.Append(JsonSerializer.Serialize(value.ToString()));
-            else if (value is bool)
-                sb.Append((bool)value ? "true" : "false");
             else if (value is IDictionary)
             {
                 sb.Append('{');
@@ -87,14 +85,8 @@ namespace easy
                 }
                 sb.Append(']');
             }
-            else if (value is float)
-                sb.Append(((float)value).ToString("R", CultureInfo.InvariantCulture));
-            else if (value is double)
-                sb.Append(((double)value).ToString("R", CultureInfo.InvariantCulture));
-            else if (value is int || value is long || value is short || value is byte || value is uint || value is ulong || value is decimal)
-                sb.Append(System.Convert.ToString(value, CultureInfo.InvariantCulture));
             else
-                Encode(value.ToString(), sb);
+                sb.Append(System.Convert.ToString(value, CultureInfo.InvariantCulture));
         }
     }
 }
