@@ -369,7 +369,6 @@ public static class GameplayScene
 
     static void BuildGameplay()
     {
-        bool online = NMA2GameState.GetInstance().currentGameMode == NMA2GameState.GameMode.k_Multiplayer;
         var signals = MainCamera(out var cam);
         Audio();
         Build.Obj("AdsManager").AddComponent<AdsManager>();
@@ -475,8 +474,8 @@ public static class GameplayScene
         net.statusPanel = status;
         net.generateBots = true;
 
-        // online: the connection joins a room once the scene runs (OnJoinedRoom then builds the level)
-        if (online) Build.Obj("PhotonConnection").AddComponent<RoomJoiner>();
+        // online, the game's connection joins a room once the scene runs (OnJoinedRoom then builds the level)
+        Build.Obj("PhotonConnection").AddComponent<PhotonConnection>();
     }
 
     static void BuildTutorial()
@@ -647,14 +646,5 @@ public class ClipEvent : MonoBehaviour
         foreach (var b in GetComponents<MonoBehaviour>())
             b.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null)
                 ?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, null, null);
-    }
-}
-
-// The host's part: the online race's connection to Photon, which joins (or makes) a room once the scene runs.
-public class RoomJoiner : MonoBehaviour
-{
-    void Start()
-    {
-        PhotonNetwork.JoinOrCreateRoom("NMA2Race");
     }
 }

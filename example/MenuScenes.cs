@@ -18,6 +18,7 @@ public static class MenuScenes
         Engine.RegisterScene("MainMenu", BuildMainMenu);
         Engine.RegisterScene("LoadingScreenScene", BuildLoading);
         AchievementRow();
+        FriendRow();
         LeaderBoardRow(Build.Prefab("LeaderBoardEntry").transform);
     }
 
@@ -89,6 +90,18 @@ public static class MenuScenes
         entry.achievedSlider = slider.AddComponent<Slider>();
         entry.FillArea = Build.Image("FillArea", slider.transform);
         entry.achievedPercentageText = Build.Text("AchievedPercentage", root);
+    }
+
+    // one row of the friends panel: a tap on the row (its button) picks the friend
+    static void FriendRow()
+    {
+        var root = Build.Prefab("FBFriendEntry");
+        var entry = root.AddComponent<FBFriendEntry>();
+        var button = root.AddComponent<Button>();
+        button.image = root.AddComponent<Image>();
+        button.onClick.AddListener(entry.SelectFriend);
+        entry.nameText = Build.Text("FriendName", root.transform);
+        entry.selectedMark = Build.Image("FriendSelectedMark", root.transform).gameObject;
     }
 
     static ScrollRect Scroll(string name, Transform parent, out RectTransform content)
@@ -236,6 +249,11 @@ public static class MenuScenes
 
         mm.FriendListPanel = Panel("FriendListPanel", canvas);
         Build.Text("FriendListTitle", mm.FriendListPanel.transform, "Friends");
+        var friends = mm.FriendListPanel.AddComponent<FriendListManager>();
+        Scroll("FriendList", mm.FriendListPanel.transform, out var friendRows);
+        friends.ScrollContent = friendRows.gameObject;
+        friends.scrollItem = (GameObject)Resources.Load("FBFriendEntry");
+        Build.Button("FriendsPlayButton", mm.FriendListPanel.transform, friends, "PlayWithFriends");
         Build.Button("FriendListBackButton", mm.FriendListPanel.transform, mm, "GoBack");
 
         var quit = Panel("QuitPanel", canvas).transform;

@@ -4,4 +4,6 @@
 [System.Serializable]
 public class FBFriendsData
 {
+    public string id;
+    public string name;
 }

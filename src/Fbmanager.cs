@@ -1,8 +1,8 @@
 /*
- * Facebook sign-in for the menu. LoginWithFB logs in with read permissions, keeps the profile
- * (id, name, email) in PlayerData, tells the server through MenuManager.UpdateUserFBInfo and opens
- * the friends panel when the login came from play-with-friends. LogoutFromFB logs out and clears
- * the kept profile.
+ * Facebook sign-in for the menu. LoginWithFB initialises the SDK first, logs in with read
+ * permissions, keeps the profile (id, name, email) in PlayerData, tells the server through
+ * MenuManager.UpdateUserFBInfo, keeps the friends in PlayerData.FriendList and opens the friends
+ * panel when the login came from play-with-friends. LogoutFromFB logs out and clears the kept profile.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -12,7 +12,12 @@ public class Fbmanager : MonoBehaviour
 {
     public void LoginWithFB()
     {
-        FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email" }, AuthCallback);
+        if (!FB.IsInitialized)
+        {
+            FB.Init(LoginWithFB);
+            return;
+        }
+        FB.LogInWithReadPermissions(new List<string>() { "public_profile", "email", "user_friends" }, AuthCallback);
     }
 
     void AuthCallback(ILoginResult result)
@@ -39,6 +44,19 @@ public class Fbmanager : MonoBehaviour
         PlayerPrefs.Save();
 
         MenuManager.Instance.UpdateUserFBInfo();
+        FB.API("/me/friends", HttpMethod.GET, FriendsCallback);
+    }
+
+    void FriendsCallback(IGraphResult result)
+    {
+        PlayerData.SharedObject().FriendList.Clear();
+        if (string.IsNullOrEmpty(result.Error))
+        {
+            foreach (Dictionary<string, object> friend in (List<object>)result.ResultDictionary["data"])
+            {
+                PlayerData.SharedObject().FriendList.Add(new FBFriendsData() { id = (string)friend["id"], name = (string)friend["name"] });
+            }
+        }
         if (MenuManager.Instance.cameFromMainMenu)
         {
             MenuManager.Instance.cameFromMainMenu = false;

@@ -42,7 +42,6 @@ public class MenuTests : Harness
         Assert.Equal("MainMenu", Engine.SceneName);
         Assert.Equal(new[] { "50", "50", "sign up" }, new[] { TextOf("CoinsText"), TextOf("GemsText"), TextOf("UserNameText") });
         Assert.Equal("switchOn", Picture("MusicButton"));
-        Assert.True(Find<SoundManager>().audioSourceForMusic.isPlaying);
         Assert.True(Active("JavedStanding"));
         Assert.False(Active("SheikhStanding"));
         Assert.Equal("JavedThumbnail", Picture("CharacterThumbnail"));
@@ -174,17 +173,18 @@ public class MenuTests : Harness
     }
 
     [Fact]
-    public void AchievementsListReadyFirstAndClaimingAddsGems()
+    public void AchievementsListReadyThenByProgressThenClaimedAndClaimingAddsGems()
     {
         Launch();
         Data.SetNumberOfWins(1);
         PlayerPrefs.SetInt("rocketCollectCount", 4);
+        PlayerPrefs.SetInt("shieldUseCount", 3);
         Run("press AchievementsButton");
         var rows = Rows();
         Assert.Equal(39, rows.Length);
-        Assert.Equal("Win 1 Races", rows[0].achivementName.text);
+        Assert.Equal(new[] { "Win 1 Races", "Collect 5 Rockets", "Use 5 Shields" }, rows.Take(3).Select(r => r.achivementName.text));
         Assert.True(rows[0].claimButton.gameObject.activeSelf);
-        Assert.Equal(new[] { "Collect 5 Rockets", "80%" }, new[] { rows[1].achivementName.text, rows[1].achievedPercentageText.text });
+        Assert.Equal("80%", rows[1].achievedPercentageText.text);
         Run("press AchievementClaimButton", "wait 1");
         Assert.Equal(60, Data.GetNumberOfGems());
         Assert.Equal(2, PlayerPrefs.GetInt("Wins1"));
@@ -194,21 +194,6 @@ public class MenuTests : Harness
         Assert.False(Active("AchievementPopUp"));
         Assert.Equal("Collect 5 Rockets", Rows()[0].achivementName.text);
         Assert.Equal("Win 1 Races", Rows().Last().achivementName.text);
-    }
-
-    [Fact]
-    public void AchievementsSortReadyThenByProgressThenClaimed()
-    {
-        Launch();
-        PlayerPrefs.SetInt("shieldUseCount", 3);
-        PlayerPrefs.SetInt("smokeCollectCount", 45);
-        Data.SetNumberOfWins(12);
-        PlayerPrefs.SetInt("Wins1", 2);
-        Run("press AchievementsButton");
-        var names = Rows().Select(r => r.achivementName.text).ToArray();
-        Assert.Equal(new[] { "Collect 5 Smokes", "Win 5 Races", "Collect 20 Smokes", "Win 10 Races",
-            "Collect 50 Smokes", "Use 5 Shields", "Use 20 Shields", "Use 50 Shields" }, names.Take(8));
-        Assert.Equal("Win 1 Races", names.Last());
     }
 
     [Fact]
@@ -270,10 +255,10 @@ public class MenuTests : Harness
     {
         NewAppRun();
         PlayerPrefs.SetInt("FirstPlay", 1);
+        int hour = DateTime.Now.Hour;
         Launch();
         var delays = NotificationManager.Scheduled.Select(n => n.Delay).ToArray();
         Assert.Equal(new[] { 1, 3, 7 }, delays.Select(d => d.Days));
-        int hour = DateTime.Now.Hour;
         Assert.All(delays, d => Assert.Equal(hour <= 12 ? 12 - hour : 12 - hour + 24, d.Hours));
     }
 

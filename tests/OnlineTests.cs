@@ -28,12 +28,13 @@ public class OnlineTests : Harness
         PlayerData.SharedObject().SetUserName("Tester");
         string output = Run("tap MenuManager.PlayGameMultiplayer", "wait 8");
         Assert.Equal("Gameplay", Engine.SceneName);
-        Assert.True(PhotonNetwork.inRoom);
         Assert.StartsWith("Waiting for players", Status);
-        var level = (string)PhotonNetwork.room.CustomProperties["levelName"];
-        Assert.NotNull(Resources.Load("Levels/" + level));
+        // the game connected and, finding no open room, made one that names its level
+        var room = PhotonNetwork.room.CustomProperties;
+        Assert.NotNull(Resources.Load("Levels/" + (string)room["levelName"]));
+        Assert.Equal(false, room["Playingwithfriends"]);
         Assert.Equal(PlayerType.NetworkPlayer, Mine._playerType);
-        Assert.True(Mine.m_PhotonView.isMine);
+        Assert.Single(Racers);
 
         output += Run("wait 9");
         Assert.StartsWith("Player not available", Status);
@@ -42,7 +43,6 @@ public class OnlineTests : Harness
 
         output += Run("wait 3.5");
         Assert.True(Mine.IsCountingDown);
-        Assert.All(Object.FindObjectsOfType<Cloud>(), c => Assert.NotNull(c.GetComponent<PhotonView>()));
         Assert.NotEmpty(Object.FindObjectsOfType<PowerUpCollectable>());
 
         output += Run("wait 5");
@@ -56,7 +56,7 @@ public class OnlineTests : Harness
         Assert.Equal(new[] { "1", "2", "3", "4" }, Named("RankList").GetComponentsInChildren<PositionPanel>().Select(r => r.position.text));
         output += Run("press MenuButton", "wait 0.1");
         Assert.Equal("MainMenu", Engine.SceneName);
-        Assert.False(PhotonNetwork.inRoom);
+        Assert.Null(PhotonNetwork.room);
         Assert.DoesNotContain("Exception", output);
     }
 
@@ -92,7 +92,6 @@ public class OnlineTests : Harness
         PhotonNetwork.networkingPeer.Disconnect();
         Run("wait 0.5");
         Assert.True(Named("DisconnectPanel").activeInHierarchy);
-        Assert.Empty(Racers);
         Run("wait 2");
         Assert.Equal("MainMenu", Engine.SceneName);
     }

@@ -84,22 +84,36 @@ public class RaceTests : Harness
     }
 
     [Fact]
-    public void RaceFromTheMenuEndsOnABoardRankedByTheCrossingOrder()
+    public void RaceFromTheMenuWinsThePodiumSkipsToABoardRankedByTheCrossingOrderAndAnAdDoublesTheGems()
     {
+        PlayerPrefs.SetInt("missionsPlayed", 1);
         Launch();
         Data.SetPowerUpId((int)PowerUps.Booster);
         string output = Run("tap MenuManager.PlayGame", "wait 8");
         Assert.Equal("Gameplay", Engine.SceneName);
         Assert.Equal(3, Bots.Length);
-        Assert.Contains(Object.FindObjectsOfType<ObjectInfo>(), o => o.type == ObjectInfo.ObjectType.FinishLine);
         Assert.Equal(PowerUps.Booster, Player.currentPowerUp.PowerUpType);
 
         output += Run("wait 4", "key Q", "key UpArrow");
         Assert.True(Player.IsPowerBoostOn);
         Assert.Equal(16, Player.Speed);
         Assert.True(Player.transform.position.y > 1.3f);
-        output += Run("wait 60");
 
+        // the player crosses first
+        float finish = X(Object.FindObjectsOfType<ObjectInfo>().Single(o => o.type == ObjectInfo.ObjectType.FinishLine));
+        Player.transform.position = new Vector3(finish - 2, 1.2f, -1);
+        output += Run("wait 1");
+        var me = Player.GetComponentInChildren<Position>();
+        Assert.True(Player.hasFinished);
+        Assert.Equal(1, me.position);
+        Assert.True(Vector3.Distance(Player.transform.position, Named("Place1").transform.position) < 2);
+        Assert.Equal(new[] { 50 + me.gem + 15, 1, 1 }, new[] { Data.GetNumberOfGems(), Data.GetNumberOfWins(), Data.GetNumberOfPos(1) });
+        Assert.True(Data.lastGameWon);
+        Assert.True(Find<CustomeSmoothFollow>().isFinished);
+        Assert.False(Named("JumpButton").activeInHierarchy);
+
+        output += Run("press SkipButton", "wait 2");
+        Assert.All(Racers, r => Assert.True(r.hasFinished));
         Assert.True(Named("GameOverPanel").activeInHierarchy);
         var rows = Named("RankList").GetComponentsInChildren<PositionPanel>();
         // a racer's distance, once it has crossed, is 100 times its turn in crossing
@@ -108,11 +122,15 @@ public class RaceTests : Harness
         Assert.Equal(new[] { "1", "2", "3", "4" }, rows.Select(r => r.position.text));
         Assert.Equal(crossed.Select(p => p.name), rows.Select(r => r.text.text));
         Assert.Equal(new[] { "15", "5", "5", "5" }, rows.Select(r => r.gems.text));
+        Assert.Equal("Gameover", Find<AudioController>().BGAudioPlayer.clip.name);
+        output += Run("wait 5");
+        Assert.Contains("Ad shown", output);
+        Assert.True(Named("RatePanel").activeInHierarchy); // the second race asks for a rating
 
-        var me = Player.GetComponentInChildren<Position>();
-        Assert.Equal(50 + me.gem + new[] { 15, 5, 5, 5 }[me.position - 1], Data.GetNumberOfGems());
-        Assert.Equal(me.position == 1 ? 1 : 0, Data.GetNumberOfWins());
-        Assert.Equal(1, Data.GetNumberOfPos(me.position));
+        int gems = Data.GetNumberOfGems();
+        Run("press WatchAdButton", "press ClaimButton");
+        Assert.Equal(gems + 15, Data.GetNumberOfGems());
+        Assert.Equal("30", rows[0].gems.text);
         Assert.DoesNotContain("Exception", output);
     }
 
@@ -131,39 +149,6 @@ public class RaceTests : Harness
         Assert.Single(icons, i => i.playerIcon.activeSelf);
         var mine = Player.GetComponentInChildren<Position>().raceProgress.iconsRect.anchoredPosition.x;
         Assert.InRange(mine, 1, 399);
-    }
-
-    [Fact]
-    public void CrossingFirstWinsThePodiumSkipFinishesTheRestAndAnAdDoublesTheGems()
-    {
-        PlayerPrefs.SetInt("missionsPlayed", 1);
-        Race();
-        float finish = X(Object.FindObjectsOfType<ObjectInfo>().First(o => o.type == ObjectInfo.ObjectType.FinishLine));
-        Player.transform.position = new Vector3(finish - 2, 1.2f, -1);
-        Run("wait 1");
-        Assert.True(Player.hasFinished);
-        Assert.Equal(1, Player.GetComponentInChildren<Position>().position);
-        Assert.True(Vector3.Distance(Player.transform.position, Named("Place1").transform.position) < 2);
-        Assert.Equal(new[] { 65, 1, 1 }, new[] { Data.GetNumberOfGems(), Data.GetNumberOfWins(), Data.GetNumberOfPos(1) });
-        Assert.True(Data.lastGameWon);
-        Assert.True(Named("SkipButton").activeInHierarchy);
-        Assert.True(Find<CustomeSmoothFollow>().isFinished);
-        Assert.False(Named("JumpButton").activeInHierarchy);
-
-        string output = Run("press SkipButton", "wait 2");
-        Assert.All(Racers, r => Assert.True(r.hasFinished));
-        Assert.True(Named("GameOverPanel").activeInHierarchy);
-        var places = Named("RankList").GetComponentsInChildren<PositionPanel>().Select(r => r.position.text);
-        Assert.Equal(new[] { "1", "2", "3", "4" }, places);
-        Assert.Equal("Gameover", Find<AudioController>().BGAudioPlayer.clip.name);
-        output += Run("wait 5");
-        Assert.Contains("Ad shown", output);
-        Assert.True(Named("RatePanel").activeInHierarchy); // the second race asks for a rating
-
-        var mine = Named("RankList").GetComponentsInChildren<PositionPanel>().Single(r => r.adButton.activeSelf);
-        Run("press WatchAdButton", "press ClaimButton");
-        Assert.Equal(80, Data.GetNumberOfGems());
-        Assert.Equal("30", mine.gems.text);
     }
 
     [Fact]

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -45,8 +44,10 @@ public class WebTests : Harness
         {
             Launch();
             SignUp("Ali");
+            Assert.False(PlayerPrefs.HasKey("onesiglenupdated"));
             Host.Start(1);
-            Assert.Contains("_UpdateUser RESPONCE", Run("wait 1"));
+            Run("wait 1");
+            Assert.True(PlayerPrefs.HasKey("onesiglenupdated"));
             Host.Start(1);
             Assert.DoesNotContain("_UpdateUser", Run("wait 1"));
         }
@@ -103,26 +104,30 @@ public class WebTests : Harness
         Assert.False(Active("LeaderboardError"));
     }
 
-    // the online room's master invites the friends picked for the race, then waits for them
+    // play with friends: the Facebook friends picked on the panel are invited by the room's master and
+    // waited for, then bots race; with the service down the invite fails
     [Fact]
-    public void InvitingFriendsWaitsForThemOrSaysTheInviteFailed()
+    public void PlayingWithPickedFriendsInvitesThemThenRacesBotsOrSaysTheInviteFailed()
     {
         using (new WebService())
         {
             Launch();
             SignUp("Ali");
-            Data.IsPlayingwithFriend = true;
-            Data.SelectedFriendList.Add("10000000000002");
-            NMA2GameState.GetInstance().currentGameMode = NMA2GameState.GameMode.k_Multiplayer;
-            SceneManager.LoadScene("Gameplay");
-            var output = Run("wait 0.5");
-            Assert.Contains("_InviteUser RESPONCE", output);
-            Assert.True(Find<CustomOnJoinedInstantiate>().timer > 80); // 90 s for the friends, not 10 for anyone
-            Assert.Contains("\"userId\":\"Ali|", output);
+            Run("press MultiplayerButton", "press PlayWithFriendsButton", "wait 0.1", "press FriendsPlayButton");
+            Assert.True(Active("FriendListPanel")); // nobody picked yet: play does nothing
+            Run("press Sana", "press Hamza", "press Maya", "press Hamza", "press FriendsPlayButton");
+            Assert.Equal(new[] { "10000000000002", "10000000000004" }, Data.SelectedFriendList.ToArray());
+            Assert.True(Active("PowerUpsPanel"));
+            Run("wait 6.5");
+            var room = Find<CustomOnJoinedInstantiate>();
+            for (int i = 0; i < 60 && room.timer < 80; i++) Engine.Step();
+            Assert.Equal("Waiting for your friends to respond", TarainManager.instance.Status.text);
             Assert.Equal(true, PhotonNetwork.room.CustomProperties["Playingwithfriends"]);
+            Run("wait 91");
+            Assert.StartsWith("Player not available", TarainManager.instance.Status.text);
+            Assert.Equal(3, Racers.Count(r => r._playerType == PlayerControl.PlayerType.NetworkBot));
         }
-        SceneManager.LoadScene("Gameplay");
-        Run("wait 0.5");
+        Run("press HomeButton", "wait 0.1", "press MultiplayerButton", "press PlayWithFriendsButton", "wait 0.1", "press Maya", "press FriendsPlayButton", "wait 7");
         Assert.Equal("Failed to connect to your responce", TarainManager.instance.Status.text);
     }
 }

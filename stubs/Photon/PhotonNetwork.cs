@@ -1,4 +1,5 @@
-// Stand-in for Photon PUN's networking (PhotonNetwork, Room, PhotonPlayer, events, ExitGames Hashtable): one client alone in a room it created.
+// Stand-in for Photon PUN's networking (PhotonNetwork, Room, PhotonPlayer, events, ExitGames Hashtable): one client alone on the server,
+// so a random join finds no open room and the client is alone in the room it creates.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -10,12 +11,19 @@ namespace ExitGames.Client.Photon
 
 public enum PhotonTargets { All, Others }
 
-public enum ReceiverGroup { Others, All }
+public enum ReceiverGroup { All }
 
 public class RaiseEventOptions
 {
     public ReceiverGroup Receivers { get; set; }
 }
+
+public class RoomOptions
+{
+    public byte MaxPlayers { get; set; }
+}
+
+public class TypedLobby { }
 
 public class PhotonPlayer
 {
@@ -53,6 +61,7 @@ public class NetworkingPeer
         // Leaving cleans up what this client instantiated in the room.
         PhotonNetwork.DestroyAll();
         PhotonNetwork.room = null;
+        PhotonNetwork.connected = false;
     }
 }
 
@@ -63,18 +72,39 @@ public static class PhotonNetwork
     public static EventCallback OnEventCall;
     public static readonly NetworkingPeer networkingPeer = new NetworkingPeer();
     public static Room room { get; internal set; }
+    internal static bool connected;
     static readonly PhotonPlayer player = new PhotonPlayer(1);
     static readonly List<GameObject> instantiated = new List<GameObject>();
 
-    public static bool inRoom { get { return room != null; } }   // host: tests see whether the client is in a room
     public static bool isMasterClient { get { return room != null; } }
     public static PhotonPlayer[] playerList { get { return room != null ? new PhotonPlayer[] { player } : new PhotonPlayer[0]; } }
 
-    // host: the example joins a room for the online race: a new room with this client alone, as its master.
-    public static void JoinOrCreateRoom(string roomName)
+    public static bool ConnectUsingSettings(string gameVersion)
     {
-        room = new Room(roomName);
+        if (connected)
+            return false;
+        connected = true;
+        Engine.Broadcast("OnConnectedToMaster");
+        return true;
+    }
+
+    public static bool JoinRandomRoom()
+    {
+        if (!connected || room != null)
+            return false;
+        // No other client has opened a room: the random join fails.
+        Engine.Broadcast("OnPhotonRandomJoinFailed", (object)new object[] { (short)32760, "No match found" });
+        return true;
+    }
+
+    // The new room (a generated name where none is given) is joined at once, with this client as its master.
+    public static bool CreateRoom(string roomName, RoomOptions roomOptions, TypedLobby typedLobby)
+    {
+        if (!connected || room != null)
+            return false;
+        room = new Room(roomName ?? System.Guid.NewGuid().ToString());
         Engine.Broadcast("OnJoinedRoom");
+        return true;
     }
 
     public static GameObject Instantiate(string prefabName, Vector3 position, Quaternion rotation, byte group)

@@ -43,9 +43,9 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Objects => objects.Where(g => !g.destroyed).ToList();
         public static GameObject Find(string name) => objects.FirstOrDefault(g => !g.destroyed && g.name == name);
 
-        public static void Broadcast(string message)
+        public static void Broadcast(string message, params object[] args)
         {
-            foreach (var b in Live()) if (b.awoken && Active(b)) Send(b, message);
+            foreach (var b in Live()) if (b.awoken && Active(b)) Send(b, message, args);
         }
 
         public static void Run(float seconds)

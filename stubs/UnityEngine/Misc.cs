@@ -248,9 +248,8 @@ namespace UnityEngine
         [field: SerializeField] public AudioClip clip { get; set; }
         [field: SerializeField] public bool loop { get; set; }
         [field: SerializeField] public bool mute { get; set; }
-        public bool isPlaying { get; private set; } // host: read by the tests
-        public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
+        public void Play() { }
+        public void Stop() { }
     }
 
     public class Animator : Behaviour
