@@ -90,7 +90,6 @@ public static class GameplayScene
         health.playerControl = pc;
         pc.EyesFront = Build.Obj("EyesFront", go.transform, 0.3f, 0.5f).transform;
         pc.EyesBack = Build.Obj("EyesBack", go.transform, -0.3f, 0.5f).transform;
-        pc.EyesBack.localEulerAngles = new Vector3(0, 0, 180);
         pc.soul = Effect("Soul", go);
         pc.positionGO = Build.Obj("RacerPosition", go.transform).Tagged("RacerPosition");
         var position = pc.positionGO.AddComponent<Position>();

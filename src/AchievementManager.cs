@@ -40,10 +40,12 @@ public class AchievementManager : MonoBehaviour {
     /// anchor rises by 1.0.
     /// </summary>
     public float itemHeight = 0.125f;
+    Vector2 defaultAnchorMax;
 
     void Awake()
     {
         achievementManager = this;
+        defaultAnchorMax = contentRect.anchorMax;
     }
     void Start () {
   
@@ -74,10 +76,11 @@ public class AchievementManager : MonoBehaviour {
             Destroy(entry.gameObject);
         }
 
+        contentRect.anchorMax = defaultAnchorMax;
         for (int i = 0; i < achievements.Count; i++)
         {
-            // anchorMax.y grows by itemHeight for each row created, starting from whatever value
-            // it already holds.
+            // anchorMax.y grows by itemHeight for each row created, starting from the value it
+            // held at Awake.
             Vector2 maxAnchorValue = new Vector2(contentRect.anchorMax.x, contentRect.anchorMax.y + itemHeight);
             contentRect.anchorMax = maxAnchorValue;
 

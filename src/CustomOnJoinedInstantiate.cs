@@ -155,7 +155,7 @@ public class CustomOnJoinedInstantiate : MonoBehaviour
     {
         if (PlayerData.SharedObject().IsPlayingwithFriend)
         {
-            if (PhotonNetwork.playerList.Length >= PlayerData.SharedObject().SelectedFriendList.Count)
+            if (PhotonNetwork.playerList.Length > PlayerData.SharedObject().SelectedFriendList.Count)
             {
                 timer = 1.0f;
                 

@@ -23,6 +23,7 @@ public class GetLeaderboardWebService : MonoBehaviour
     public Text title;
     public GameObject errorPanel;
     private Vector2 defaultPos;
+    private Vector2 defaultAnchorMax;
     public ArrayList allScores = new ArrayList();
     public float itemHeight = 0.125f;
     public string flag = "points";
@@ -41,6 +42,7 @@ public class GetLeaderboardWebService : MonoBehaviour
     {
         instance = this;
         defaultPos = contentRect.anchoredPosition;
+        defaultAnchorMax = contentRect.anchorMax;
     }
 
     void OnDisable()
@@ -134,6 +136,7 @@ public class GetLeaderboardWebService : MonoBehaviour
 		
 		int id = allScores.Count - 1;
 		
+		contentRect.anchorMax = defaultAnchorMax;
 		for (int i = 0; i < allScores.Count - 1; i++)
 			{
 				Vector2 anchorPos = new Vector2(contentRect.anchorMax.x, contentRect.anchorMax.y + itemHeight);

@@ -774,7 +774,7 @@ public class MenuManager : MonoBehaviour {
 	//! This method reports the race start and loads the loading screen scene
 	public void LetsRace(){
 		string category = "Quick";
-		if (powerUps.activeSelf) {
+		if (NMA2GameState.GetInstance ().currentGameMode == NMA2GameState.GameMode.k_Multiplayer) {
 			category = "Multiplayer";
 		}
 
@@ -1212,7 +1212,7 @@ public class MenuManager : MonoBehaviour {
 	void CharacterBought(){
 
 		gemDeductAnimator.gameObject.SetActive (false);
-		characters [currentCharacter].transform.GetChild (0).gameObject.SetActive (false);
+		characters [currentCharacter].transform.GetChild (0).gameObject.SetActive (PlayerPrefs.GetInt ("UnlockCharacter" + currentCharacter) == 0);
 
 	}
 

@@ -259,7 +259,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
     [PunRPC]
     void InterPolatePosition(Vector2 currentPos)
     {
-        transform.position =  currentPos;
+        transform.position = new Vector3(currentPos.x, currentPos.y, transform.position.z);
     }
 
     [PunRPC]
@@ -506,7 +506,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                     }
 
                 }
-                if (SmokeInstance.GetComponent<Smoke>() != null)
+                if (SmokeInstance != null && SmokeInstance.GetComponent<Smoke>() != null)
                 {
                     SmokeInstance.GetComponent<Smoke>().pC = this;
                 }
@@ -684,7 +684,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                     }
 
                 }
-                if (SmokeInstance.GetComponent<Smoke>() != null)
+                if (SmokeInstance != null && SmokeInstance.GetComponent<Smoke>() != null)
                 {
                     SmokeInstance.GetComponent<Smoke>().pC = this;
                 }
@@ -1314,7 +1314,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 }
                 if (currentPowerUp.PowerUpType == PowerUps.Bubble || currentPowerUp.PowerUpType == PowerUps.Smoke || currentPowerUp.PowerUpType == PowerUps.Shield)
                 {
-                    hitBack = Physics2D.Raycast(EyesBack.position, EyesBack.right, 20);
+                    hitBack = Physics2D.Raycast(EyesBack.position, -EyesBack.right, 20);
                 }
 
                 if (hitFront)
@@ -1361,7 +1361,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 //Only  these powerups are used in front and so raycast has to be falegged accrodingly
                 if (currentPowerUp.PowerUpType == PowerUps.Bubble || currentPowerUp.PowerUpType == PowerUps.Smoke || currentPowerUp.PowerUpType == PowerUps.Shield)
                 {
-                    hitBack = Physics2D.Raycast(EyesBack.position, EyesBack.right, 20);
+                    hitBack = Physics2D.Raycast(EyesBack.position, -EyesBack.right, 20);
                 }
 
                 if (hitFront)

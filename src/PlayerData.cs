@@ -436,7 +436,7 @@ public class PlayerData
 		SetFacebookUserId (string.Empty);
 		SetFacebookUserMobile (string.Empty);
 		SetFacebookUserName (string.Empty);
-		SetUserImageURL (string.Empty);
+		SetFacebookUserImageURL (string.Empty);
 	}
 
 	public void DeleteUserId ()

@@ -68,8 +68,8 @@ public class PowerUpCollectable : MonoBehaviour {
 			GetComponent<Animator>().SetTrigger("IsCollected");
             isCollected = true;
             StateUpdate();
+			sp.SetActive(false);
         }
-		sp.SetActive(false);
 	}
 
 	[PunRPC]

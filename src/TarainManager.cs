@@ -378,7 +378,7 @@ public class TarainManager : MonoBehaviour
         myPosition.raceProgress = raceProgressIcon;
         icon.SetActive(true);
         myPosition.SetRaceProgressImage(true);
-        AiBotsControl = new PlayerControl[AiBots.Length];
+        AiBotsControl = new PlayerControl[NMA2GameState.GetInstance().GenerateBots ? AiBots.Length : 0];
         for (int i = 0; i < AiBots.Length; i++)
         {
             if (!NMA2GameState.GetInstance().GenerateBots)

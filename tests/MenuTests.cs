@@ -190,7 +190,9 @@ public class MenuTests : Harness
         Assert.Equal(2, PlayerPrefs.GetInt("Wins1"));
         Run("wait 1", "press AchievementsBackButton");
         Assert.Equal("60", TextOf("GemsText"));
+        float top = Find<AchievementManager>().contentRect.anchorMax.y;
         Run("press AchievementsButton");
+        Assert.Equal(top, Find<AchievementManager>().contentRect.anchorMax.y);
         Assert.False(Active("AchievementPopUp"));
         Assert.Equal("Collect 5 Rockets", Rows()[0].achivementName.text);
         Assert.Equal("Win 1 Races", Rows().Last().achivementName.text);

@@ -152,6 +152,17 @@ public class RaceTests : Harness
     }
 
     [Fact]
+    public void WithBotsOffThePlayerStartsTheRaceAlone()
+    {
+        Launch();
+        NMA2GameState.GetInstance().GenerateBots = false;
+        SceneManager.LoadScene("Gameplay");
+        Run("wait 6");
+        Assert.Empty(Bots);
+        Assert.Equal(NMA2GameState.GameState.k_RaceStart, NMA2GameState.GetInstance().currentGameState);
+    }
+
+    [Fact]
     public void HazardsSlowBoostOrShockTheRacerThatMeetsThem()
     {
         Launch();
@@ -243,6 +254,14 @@ public class RaceTests : Harness
         Run("wait 1.5");
         Assert.False(smoked.isSmokeHit);
         Assert.Null(Find<Smoke>());
+
+        // a bot leaves its bubble when its eyes see a racer behind (on the flat start)
+        smoked.transform.position = new Vector3(4, 1.2f, 0);
+        Player.transform.position = smoked.transform.position - new Vector3(2.5f, 0, 1);
+        smoked.PowerUpCollected(PowerUps.Bubble, Resources.Load("Bubble") as GameObject, null);
+        Run("wait 0.5");
+        Assert.Equal(PowerUps.None, smoked.currentPowerUp.PowerUpType);
+        Assert.True(Player.isBubbleHit);
     }
 
     [Fact]

@@ -80,6 +80,7 @@ public class WebTests : Harness
             SignUp("Ali");
             Assert.True(Active("LeaderboardPanel"));
             Assert.Equal(new[] { "1 Beatrice_Alexa... 10", "2 Ali 0" }, Rows());
+            float top = Find<GetLeaderboardWebService>().contentRect.anchorMax.y;
             NMA2_WebServices.Api.PushScores(Data.GetUserId(), "1", 4, 0, 1, 1, 2);
             Run("wait 0.2", "press TimePlayedTab", "wait 0.2");
             Assert.Equal("Time Played", TextOf("LeaderboardTitle"));
@@ -87,6 +88,7 @@ public class WebTests : Harness
             Assert.False(Active("HighScoresTabHighlight"));
             Assert.False(Active("LeaderboardError"));
             Assert.Equal(new[] { "1 Ali 11", "2 Beatrice_Alexa... 10" }, Rows());
+            Assert.Equal(top, Find<GetLeaderboardWebService>().contentRect.anchorMax.y);
             var own = Named("PlayerRow").GetComponent<LeaderBoardEntry>();
             Assert.Equal(new[] { "1", "Ali", "rowPlayerBack" }, new[] { own.rankText.text, own.nameText.text, own.backImage.sprite.name });
         }
