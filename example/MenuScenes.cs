@@ -131,7 +131,6 @@ public static class MenuScenes
             var source = sound.AddComponent<AudioSource>();
             source.clip = Build.Clip(clip);
             source.loop = clip == "MenuMusic";
-            if (source.loop) source.Play(); // play on awake; SoundManager mutes it when music is off
         }
         mm.soundmanager = sound.AddComponent<SoundManager>();
         mm.facebook = Build.Obj("Fbmanager").AddComponent<Fbmanager>();

@@ -6,7 +6,6 @@ using Xunit;
 // Sign-up and the leaderboard against the web service stand-in (or with it down).
 public class WebTests : Harness
 {
-
     static string[] Rows()
     {
         return Named("LeaderboardScrollContent").GetComponentsInChildren<LeaderBoardEntry>()
