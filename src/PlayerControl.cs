@@ -850,7 +850,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
         if (!water)
         {
-            pos = (Vector2)transform.localPosition;
+            pos = transform.localPosition;
         }
         else
         {
@@ -892,7 +892,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
         CanJump = false;
 
-        pos =(Vector2)transform.localPosition;
+        pos =transform.localPosition;
 
 
         if (!findRespawnPoint)
