@@ -1829,12 +1829,12 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
     public void PerformAction(TriggerAction.ActionToPerform _action)
     {
-        int difficulty = UnityEngine.Random.Range(1, 10);
+        int roll = UnityEngine.Random.Range(1, 10);
 
         switch (_difficulty)
         {
             case Difficulty.Easy:
-                if (difficulty <= 4)
+                if (roll <= 4)
                 {
                     if (_action == TriggerAction.ActionToPerform.Jump)
                     {
@@ -1850,7 +1850,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 break;
 
             case Difficulty.Medium:
-                if (difficulty <= 6)
+                if (roll <= 6)
                 {
                     if (_action == TriggerAction.ActionToPerform.Jump)
                     {
@@ -1865,7 +1865,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 }
                 break;
             case Difficulty.Hard:
-                if (difficulty <= 8)
+                if (roll <= 8)
                 {
                     if (_action == TriggerAction.ActionToPerform.Jump)
                     {
