@@ -524,16 +524,16 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 {
                     if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
-                        GameObject rocket = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
-                        rocket.GetComponent<Ice>().owner = gameObject;
+                        GameObject ice = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
+                        ice.GetComponent<Ice>().owner = gameObject;
                     }
                     AudioController.instance.IceFire();
                 }
                 else if (_playerType == PlayerType.Player || _playerType == PlayerType.Bot)
                 {
 
-                    GameObject rocket = Instantiate(currentPowerUp.PowerUpObject, pos, Quaternion.identity);
-                    rocket.GetComponent<Ice>().owner = gameObject;
+                    GameObject ice = Instantiate(currentPowerUp.PowerUpObject, pos, Quaternion.identity);
+                    ice.GetComponent<Ice>().owner = gameObject;
 
                     if (_playerType == PlayerType.Player)
                     {
@@ -702,16 +702,16 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
                 {
                     if (NMA2GameState.GetInstance().currentGameMode != NMA2GameState.GameMode.k_SinglePlayer)
                     {
-                        GameObject rocket = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
-                        rocket.GetComponent<Ice>().owner = gameObject;
+                        GameObject ice = PhotonNetwork.Instantiate(currentPowerUp.PowerUpObject.name + "MultiPlayer", pos, Quaternion.identity, 0);
+                        ice.GetComponent<Ice>().owner = gameObject;
                     }
                     AudioController.instance.IceFire();
                 }
                 else if (_playerType == PlayerType.Player || _playerType == PlayerType.Bot)
                 {
 
-                    GameObject rocket = Instantiate(currentPowerUp.PowerUpObject, pos, Quaternion.identity);
-                    rocket.GetComponent<Ice>().owner = gameObject;
+                    GameObject ice = Instantiate(currentPowerUp.PowerUpObject, pos, Quaternion.identity);
+                    ice.GetComponent<Ice>().owner = gameObject;
 
                     if (_playerType == PlayerType.Player)
                     {
