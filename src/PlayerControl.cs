@@ -1751,17 +1751,17 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
     public void Jump() //Public so that this method can be called from the mobile ui button.
     {
         Debug.Log("JUMP");
-        bool canUsePowerUp = false;
+        bool canAct = false;
         if(_playerType==PlayerType.Bot || _playerType ==PlayerType.NetworkBot)
         {
-            canUsePowerUp = true;
+            canAct = true;
         }
         else
         {
-            canUsePowerUp = NMA2GameState.GetInstance().playerControlsEnabled;
+            canAct = NMA2GameState.GetInstance().playerControlsEnabled;
         }
 
-        if(!canUsePowerUp)
+        if(!canAct)
         {
             return;
         }
@@ -1957,17 +1957,17 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
     public void duck(bool _doDuck)
     {
-        bool canUsePowerUp = false;
+        bool canAct = false;
         if (_playerType == PlayerType.Bot || _playerType == PlayerType.NetworkBot)
         {
-            canUsePowerUp = true;
+            canAct = true;
         }
         else
         {
-            canUsePowerUp = NMA2GameState.GetInstance().playerControlsEnabled;
+            canAct = NMA2GameState.GetInstance().playerControlsEnabled;
         }
 
-        if (!canUsePowerUp)
+        if (!canAct)
         {
             return;
         }
