@@ -726,7 +726,7 @@ public class PlayerControl : Photon.MonoBehaviour, IPunObservable
 
         }
 
-        PlayerData.SharedObject().SetPowerUpId(-1);
+        PlayerData.SharedObject().SetPowerUpId((int)PowerUps.None);
     }
 
     public void OnPhotonSerializeView(PhotonStream stream, PhotonMessageInfo info)
