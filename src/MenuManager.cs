@@ -78,7 +78,7 @@ public class MenuManager : MonoBehaviour {
 	bool cameFromPlayerSelection;
 
 	public bool resetUserDefauls;
-	int powerPrice;
+	int gemsAfterPowerUp;
 	int powerIndex;
 	bool showLeaderBoardAfterLoginPanel;
 
@@ -822,7 +822,7 @@ public class MenuManager : MonoBehaviour {
 
 
 		PlayerData.SharedObject ().SetPowerUpId (powerIndex);
-		PlayerData.SharedObject ().SetNumberOfGems (powerPrice);
+		PlayerData.SharedObject ().SetNumberOfGems (gemsAfterPowerUp);
 		UpdateCoinsAndGemsUI ();
 		LetsRace ();
 	}
@@ -851,7 +851,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 2;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 2;
 					powerIndex = powerUpIndex;
 
 				}
@@ -866,7 +866,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 2;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 2;
 					powerIndex = powerUpIndex;
 
 
@@ -880,7 +880,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 2;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 2;
 					powerIndex = powerUpIndex;
 
 				}
@@ -893,7 +893,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 2;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 2;
 					powerIndex = powerUpIndex;
 
 				}
@@ -906,7 +906,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 2;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 2;
 					powerIndex = powerUpIndex;
 
 				}
@@ -919,7 +919,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 2;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 2;
 					powerIndex = powerUpIndex;
 
 				}
@@ -938,7 +938,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 20;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 20;
 					powerIndex = powerUpIndex;
 					powerUpCategory = "Rocket";
 
@@ -959,7 +959,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 20;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 20;
 					powerIndex = powerUpIndex;
 					powerUpCategory = "Shield";
 
@@ -973,7 +973,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 20;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 20;
 					powerIndex = powerUpIndex;
 					powerUpCategory = "Booster";
 
@@ -987,7 +987,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 20;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 20;
 					powerIndex = powerUpIndex;
 					powerUpCategory = "Bubble";
 
@@ -1001,7 +1001,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 20;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 20;
 					powerIndex = powerUpIndex;
 					powerUpCategory = "Smoke";
 
@@ -1015,7 +1015,7 @@ public class MenuManager : MonoBehaviour {
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
-					powerPrice = PlayerData.SharedObject ().GetNumberOfGems () - 20;
+					gemsAfterPowerUp = PlayerData.SharedObject ().GetNumberOfGems () - 20;
 					powerIndex = powerUpIndex;
 					powerUpCategory = "Ice";
 
