@@ -146,9 +146,9 @@ public class PlayerData
 	}
 
 
-	public void SetNumberOfPos (int pos, int NumberOfWins)
+	public void SetNumberOfPos (int pos, int positionCount)
 	{
-		PlayerPrefs.SetInt ("pos_" + pos + "_currentLevel", NumberOfWins);
+		PlayerPrefs.SetInt ("pos_" + pos + "_currentLevel", positionCount);
 		PlayerPrefs.Save ();
 	}
 
