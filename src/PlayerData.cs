@@ -586,7 +586,6 @@ public class PlayerData
 
 	public int GetNumberOfRacesForEasyMapSelection ()
 	{
-		int numberOfLevelsRace = PlayerPrefs.GetInt ("racecounteasy");
-		return numberOfLevelsRace;
+		return PlayerPrefs.GetInt ("racecounteasy");
 	}
 }
