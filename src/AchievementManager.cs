@@ -84,7 +84,7 @@ public class AchievementManager : MonoBehaviour {
             Vector2 maxAnchorValue = new Vector2(contentRect.anchorMax.x, contentRect.anchorMax.y + itemHeight);
             contentRect.anchorMax = maxAnchorValue;
 
-            GameObject GO_Item = (GameObject)Instantiate(scrollItem);
+            GameObject GO_Item = Instantiate(scrollItem);
             GO_Item.GetComponent<AchievementEntry>().SetAchievement(achievements[i]);
            
              // SetAchievement must come before AssignValues, which reads the tier's type, target
