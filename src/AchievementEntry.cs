@@ -61,7 +61,7 @@ public class AchievementEntry : MonoBehaviour
             else
             {
                 claimButton.interactable = true;
-                PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), 1);
+                PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.readyToclaim);
                 achievement.state = (Achievements.Achievement.ClaimState)PlayerPrefs.GetInt(achievement.achievementType.ToString() + achievement.times.ToString());
             }
 
@@ -74,7 +74,7 @@ public class AchievementEntry : MonoBehaviour
             // reads 40 and the text reads "40%". The cast to int truncates, so 3 of 7 shows "42%".
             achievedSlider.value = (float)timesValue / (float)achievement.times * 100.0f;
             achievedPercentageText.text = ((int)(((float)timesValue / (float)achievement.times) * 100.0f)).ToString() + "%";
-            PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), 0);
+            PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.notReadyToClaim);
             achievement.state = (Achievements.Achievement.ClaimState)PlayerPrefs.GetInt(achievement.achievementType.ToString() + achievement.times.ToString());
         }
         statusChecker();
@@ -123,7 +123,7 @@ public class AchievementEntry : MonoBehaviour
         AchievementManager.achievementManager.achievementPopUp.SetActive(true);
         
         AchievementManager.achievementManager.rewardText.text = achievement.reward.ToString();
-        PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), 2);
+        PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.claimed);
             achievement.state = (Achievements.Achievement.ClaimState)PlayerPrefs.GetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.notReadyToClaim);
         StartCoroutine(SetRewardAndClosePopUPView());
 
