@@ -175,13 +175,13 @@ public class AchievementManager : MonoBehaviour {
             }
             else
             {
-                PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), 1);
+                PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.readyToclaim);
                 achievement.state = (Achievements.Achievement.ClaimState)PlayerPrefs.GetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.notReadyToClaim);
             }
         }
         else if (timesValue < achievement.times)
         {
-            PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), 0);
+            PlayerPrefs.SetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.notReadyToClaim);
             achievement.state = (Achievements.Achievement.ClaimState)PlayerPrefs.GetInt(achievement.achievementType.ToString() + achievement.times.ToString(), (int)Achievements.Achievement.ClaimState.notReadyToClaim);
         }
     }
