@@ -198,29 +198,29 @@ public class AchievementManager : MonoBehaviour {
 
         for (int i = 0; i < listToSort.Count - 1; i++)
         {
-            Achievements.Achievement TempArray1 = listToSort[i];
+            Achievements.Achievement tempAchievement1 = listToSort[i];
 
             for (int j = i + 1; j < listToSort.Count; j++)
             {
-                Achievements.Achievement tempArray2 = listToSort[j];
+                Achievements.Achievement tempAchievement2 = listToSort[j];
 
                 // Percentages are recomputed from PlayerData for every pair rather than cached.
-                int tempTimesValue2 = achievementManager.GetTimesForType(tempArray2.achievementType);
-                float tempPercentage2 = (float)tempTimesValue2 / (float)tempArray2.times * 100.0f;
+                int tempTimesValue2 = achievementManager.GetTimesForType(tempAchievement2.achievementType);
+                float tempPercentage2 = (float)tempTimesValue2 / (float)tempAchievement2.times * 100.0f;
 
-                int tempTimesValue1 = achievementManager.GetTimesForType(TempArray1.achievementType);
-                float tempPercentage1 = (float)tempTimesValue1 / (float)TempArray1.times * 100.0f;
+                int tempTimesValue1 = achievementManager.GetTimesForType(tempAchievement1.achievementType);
+                float tempPercentage1 = (float)tempTimesValue1 / (float)tempAchievement1.times * 100.0f;
 
                 // The comparison is strict, so equal percentages are never swapped.
                 if (tempPercentage1 < tempPercentage2)
                 {
 
-                    Achievements.Achievement temp = TempArray1;
-                    TempArray1 = tempArray2;
-                    tempArray2 = temp;
+                    Achievements.Achievement temp = tempAchievement1;
+                    tempAchievement1 = tempAchievement2;
+                    tempAchievement2 = temp;
 
-                    listToSort[i] = TempArray1;
-                    listToSort[j] = tempArray2;
+                    listToSort[i] = tempAchievement1;
+                    listToSort[j] = tempAchievement2;
                     Debug.Log("---" + listToSort.Count);
                 }
             }
