@@ -34,7 +34,7 @@ public class AchievementDetails : MonoBehaviour {
 
             Hashtable achivementDictionaryInPlist = (resultsHT["Achievements"] as Hashtable);
 
-            List<List<Achievements.Achievement>> _piggyBankTable = new List<List<Achievements.Achievement>>();
+            List<List<Achievements.Achievement>> _achievementTable = new List<List<Achievements.Achievement>>();
 
             // Walks every type before lastIndex_DonotUse. Each type name must be a key in the
             // Achievements dictionary holding an array, because a missing key yields null and the
@@ -60,14 +60,14 @@ public class AchievementDetails : MonoBehaviour {
 
                     _tableList.Add(Achievement);
                 }
-                _piggyBankTable.Add(_tableList);
+                _achievementTable.Add(_tableList);
             }
 
             
             achievementManager.achievements.Clear();
-            achievementManager.achievements = Decode2DAchievementsTo1D(_piggyBankTable);
+            achievementManager.achievements = Decode2DAchievementsTo1D(_achievementTable);
             testList.Clear();
-            testList = Decode2DAchievementsTo1D(_piggyBankTable);
+            testList = Decode2DAchievementsTo1D(_achievementTable);
 
         }
         else
