@@ -49,8 +49,7 @@ public class AchievementDetails : MonoBehaviour {
                 {
                     Achievements.Achievement Achievement = new Achievements.Achievement();
                     
-                    Achievements.Achievement.AchvievementType typeValue = (Achievements.Achievement.AchvievementType)Enum.Parse(typeof(Achievements.Achievement.AchvievementType), (string)tableItem["achievementType"]);
-                    Achievement.achievementType = typeValue;
+                    Achievement.achievementType = (Achievements.Achievement.AchvievementType)Enum.Parse(typeof(Achievements.Achievement.AchvievementType), (string)tableItem["achievementType"]);
                     Achievement.description = (string)tableItem["description"];
                     // reward and times are stored as strings in the plist, and int.Parse throws on
                     // anything that is not a whole number.
