@@ -344,8 +344,7 @@ public class TarainManager : MonoBehaviour
         AiBotsControl = new PlayerControl[botsToGenerate];
         for (int i = 0; i < botsToGenerate; i++)
         {
-            string Bot = AiBots[i].name;
-            GameObject Ai = PhotonNetwork.Instantiate(Bot, new Vector3(spawnPos.position.x + i + 2, spawnPos.position.y, NMA2GameState.GetInstance().playerCounterLayerforMultiplayer++), Quaternion.identity, 0);
+            GameObject Ai = PhotonNetwork.Instantiate(AiBots[i].name, new Vector3(spawnPos.position.x + i + 2, spawnPos.position.y, NMA2GameState.GetInstance().playerCounterLayerforMultiplayer++), Quaternion.identity, 0);
             Position myPosition = Ai.GetComponentInChildren<Position>();
             myPosition.SetRaceProgressImage(false);
             AiBotsControl[i] = Ai.GetComponent<PlayerControl>();
@@ -629,8 +628,7 @@ public class TarainManager : MonoBehaviour
     {
         int x = positionGems[pos-1];
         int y = x * multiplier - x;
-        AdsManager.AdRewardType currentType = AdsManager.AdRewardType.gems;
-        AdsManager.Instance.ShowIncentiveVideo(currentType, y);
+        AdsManager.Instance.ShowIncentiveVideo(AdsManager.AdRewardType.gems, y);
     }
 }
 
