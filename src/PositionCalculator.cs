@@ -45,14 +45,14 @@ public class PositionCalculator : MonoBehaviour
     {
         PopulateRacers();
 
-        var temp = GameObject.FindWithTag("Positions");
+        var positionsParent = GameObject.FindWithTag("Positions");
 
         RacerCount = Racers.Count;
         for (int i = 0; i < Racers.Count; i++)
         {
-            var racer = Instantiate(positionTextPrefab);
-            racer.transform.SetParent(temp.transform);
-            positionTexts.Add(racer);
+            var positionText = Instantiate(positionTextPrefab);
+            positionText.transform.SetParent(positionsParent.transform);
+            positionTexts.Add(positionText);
         }
 
         compute = true;
@@ -105,10 +105,10 @@ public class PositionCalculator : MonoBehaviour
 
         i++;
 
-        var obj = Instantiate(gameoverRankItem);
-        obj.transform.SetParent(gameoverRankParent.transform);
+        var rankItem = Instantiate(gameoverRankItem);
+        rankItem.transform.SetParent(gameoverRankParent.transform);
         print("Gem Count: " + _pos.gem);
-        obj.GetComponent<PositionPanel>().SetData(_pos.overPic, _pos.name, _pos.position, _pos.coin, TarainManager.instance.positionGems[_pos.position - 1], myPlayer);
+        rankItem.GetComponent<PositionPanel>().SetData(_pos.overPic, _pos.name, _pos.position, _pos.coin, TarainManager.instance.positionGems[_pos.position - 1], myPlayer);
 
         gameobject.GetComponent<PlayerControl>().interpolate = false;
 
@@ -133,7 +133,7 @@ public class PositionCalculator : MonoBehaviour
             {
                 PlayerData.SharedObject().lastGameWon = false;
             }
-            playerPanel = obj.GetComponent<PositionPanel>();
+            playerPanel = rankItem.GetComponent<PositionPanel>();
             mainCamera.GetComponent<CustomeSmoothFollow>().finishStage = finishStage;
 
             mainCamera.GetComponent<CustomeSmoothFollow>().isFinished = true;
