@@ -55,10 +55,10 @@ public class NMA2GameState {
 
     public void NamesPool()
     {
-        List<Dictionary<string, object>> gemPack = PRIDERIX_CSVReader.Read("NamesPool");
-        for (int i = 0; i < gemPack.Count; i++)
+        List<Dictionary<string, object>> nameRows = PRIDERIX_CSVReader.Read("NamesPool");
+        for (int i = 0; i < nameRows.Count; i++)
         {
-            allNames.Add ( ((string)gemPack[i]["Names"]));
+            allNames.Add ( ((string)nameRows[i]["Names"]));
         }
     }
 
