@@ -66,7 +66,7 @@ public class NMA2GameState {
     {
         if(UnityEngine.Random.Range(1, 1000) < 300)
         {
-            return 2;
+            return (int)EnvironmentMode.k_JungleDay;
         }
         return UnityEngine.Random.Range(0, 2);
     }
