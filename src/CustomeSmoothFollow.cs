@@ -53,8 +53,7 @@ public class CustomeSmoothFollow : MonoBehaviour {
 					} else if (!c.m_IsGrounded) {
 						transform.position = new Vector3 (Target.position.x, Target.position.y + ofset, -10);
 						if (cam.orthographicSize < 15 && c.distanceFromGround > 3 && c.distanceFromGround < 15) {
-							float newSizefloat = 15f; 
-							float newSize = newSizefloat * 1f;  
+							float newSize = 15f * 1f;  
 							newSize = Mathf.Clamp (newSize, 5.6f, 15f);
 							cam.orthographicSize = Mathf.MoveTowards (Camera.main.orthographicSize, newSize, 4f * Time.deltaTime);
 						}

@@ -28,8 +28,7 @@ public class NightModeScript : MonoBehaviour
         allNightObjects[0].SetActive(true);
 
 
-        int random = Random.Range(1, 1000);
-        if (random< 500)
+        if (Random.Range(1, 1000)< 500)
         {
             animator.SetTrigger("flicker");
         }
