@@ -9,7 +9,6 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using System.Collections;
 
 public class AchievementDetails : MonoBehaviour {
 
