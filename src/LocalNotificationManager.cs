@@ -16,7 +16,7 @@ public class LocalNotificationManager : MonoBehaviour {
 	/// <summary>
 	/// Static so it survives scene reloads; once it is set, later Start calls schedule nothing.
 	/// </summary>
-	static bool isCancelled;
+	static bool isScheduled;
 
     void Start()
     {
@@ -27,7 +27,7 @@ public class LocalNotificationManager : MonoBehaviour {
 
 	void ScheduleLocalNotification()
 	{
-		if (!isCancelled)
+		if (!isScheduled)
 		{
 			// Cleared first so that pending notifications are replaced rather than added to.
 			NotificationManager.CancelAll();
@@ -72,7 +72,7 @@ public class LocalNotificationManager : MonoBehaviour {
 						NotificationManager.SendWithAppIcon(TimeSpan.FromDays(7) + diff, "Namaloom Afraad 2", "Reach the top and win prize!", Color.green, NotificationIcon.Heart);
 					}
 				}
-				isCancelled = true;
+				isScheduled = true;
 			}
 		}
 	}

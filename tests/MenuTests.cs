@@ -15,7 +15,7 @@ public class MenuTests : Harness
     // LocalNotificationManager schedules once an app run (a static flag): a new run starts without it
     static void NewAppRun()
     {
-        typeof(LocalNotificationManager).GetField("isCancelled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+        typeof(LocalNotificationManager).GetField("isScheduled", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
     [Fact]
