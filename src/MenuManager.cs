@@ -828,7 +828,7 @@ public class MenuManager : MonoBehaviour {
 	}
 
 	//! This method shows the not enough gems panel
-	private void ShowNotEnoughCoinsWindow(){
+	private void ShowNotEnoughGemsWindow(){
 		NotEnoughGemsPanel.SetActive (true);
 
 		if (AdsManager.Instance.IncentiveVideoAvailable ()) {
@@ -847,7 +847,7 @@ public class MenuManager : MonoBehaviour {
 			case 0:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 2) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -862,7 +862,7 @@ public class MenuManager : MonoBehaviour {
 			case 1:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 2) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -876,7 +876,7 @@ public class MenuManager : MonoBehaviour {
 			case 2:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 2) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -889,7 +889,7 @@ public class MenuManager : MonoBehaviour {
 			case 3:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 2) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -902,7 +902,7 @@ public class MenuManager : MonoBehaviour {
 			case 4:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 2) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -915,7 +915,7 @@ public class MenuManager : MonoBehaviour {
 			case 5:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 2) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -933,7 +933,7 @@ public class MenuManager : MonoBehaviour {
 			case 0:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 20) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
@@ -955,7 +955,7 @@ public class MenuManager : MonoBehaviour {
 			case 1:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 20) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -969,7 +969,7 @@ public class MenuManager : MonoBehaviour {
 			case 2:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 20) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -983,7 +983,7 @@ public class MenuManager : MonoBehaviour {
 			case 3:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 20) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -997,7 +997,7 @@ public class MenuManager : MonoBehaviour {
 			case 4:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 20) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -1011,7 +1011,7 @@ public class MenuManager : MonoBehaviour {
 			case 5:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 20) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 				} else {
 					gemDeductAnimator.gameObject.SetActive (true);
 					gemDeductAnimator.SetInteger ("animState", powerUpIndex);
@@ -1041,7 +1041,7 @@ public class MenuManager : MonoBehaviour {
 
 			case 0:
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 5) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 
 				} else {
@@ -1053,7 +1053,7 @@ public class MenuManager : MonoBehaviour {
 			case 1:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 5) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 				} else {
 					NotEnoughGemsPanel.SetActive (false);
@@ -1064,7 +1064,7 @@ public class MenuManager : MonoBehaviour {
 			case 2:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 5) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 				} else {
 					NotEnoughGemsPanel.SetActive (false);
@@ -1075,7 +1075,7 @@ public class MenuManager : MonoBehaviour {
 			case 3:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 5) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 				} else {
 					NotEnoughGemsPanel.SetActive (false);
@@ -1094,7 +1094,7 @@ public class MenuManager : MonoBehaviour {
 
 			case 0:
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 500) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 
 				} else {
@@ -1106,7 +1106,7 @@ public class MenuManager : MonoBehaviour {
 			case 1:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 500) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 				} else {
 					NotEnoughGemsPanel.SetActive (false);
@@ -1117,7 +1117,7 @@ public class MenuManager : MonoBehaviour {
 			case 2:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 500) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 				} else {
 					NotEnoughGemsPanel.SetActive (false);
@@ -1128,7 +1128,7 @@ public class MenuManager : MonoBehaviour {
 			case 3:
 
 				if (PlayerData.SharedObject ().GetNumberOfGems () < 500) {
-					ShowNotEnoughCoinsWindow ();
+					ShowNotEnoughGemsWindow ();
 					ConfirmationPanel.SetActive (false);
 				} else {
 					NotEnoughGemsPanel.SetActive (false);
