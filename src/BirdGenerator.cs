@@ -9,12 +9,12 @@ public class BirdGenerator : MonoBehaviour
     private void OnEnable()
     {
         SpriteRenderer sr = GetComponent<SpriteRenderer>();
-        int tempbirdid = 0;
+        int birdDepth = 0;
         for(int i = 0, n = 10;i < n;i++)
         {
             var bird = Instantiate(Resources.Load("Birds")) as GameObject;
 
-            bird.transform.position = new Vector3(gameObject.transform.position.x + Random.Range(-1f, 2f) + Random.Range(-2f, 3f), gameObject.transform.position.y + sr.size.y / 2 + Random.Range(-0.3f, 0.1f), tempbirdid--);
+            bird.transform.position = new Vector3(gameObject.transform.position.x + Random.Range(-1f, 2f) + Random.Range(-2f, 3f), gameObject.transform.position.y + sr.size.y / 2 + Random.Range(-0.3f, 0.1f), birdDepth--);
 
             SpriteRenderer birdsr = bird.GetComponent<SpriteRenderer>();
             birdsr.sortingOrder = 10;
