@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using PlayerType = PlayerControl.PlayerType;
 
-// The online race (job 13) through the Photon stand-in, then its RPC and event paths.
+// The online race through the Photon stand-in, then its RPC and event paths.
 public class OnlineTests : Harness
 {
     static PlayerControl Mine { get { return TarainManager.instance.Mine.GetComponent<PlayerControl>(); } }

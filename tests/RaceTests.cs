@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using Xunit;
 using PowerUps = PlayerControl.PowerUps;
 
-// The tutorial (job 2) and the single-player race (job 8) through the example's commands, then the rules the race rests on.
+// The tutorial and the single-player race through the example's commands, then the rules the race rests on.
 public class RaceTests : Harness
 {
     static PlayerControl Player { get { return Racers.First(r => r.tag == "Player"); } }
